@@ -1,0 +1,7 @@
+namespace UGUI.XM
+{
+    public interface IXMObjectHost
+    {
+        XMTextStyle GetDefaultTextStyle();
+    }
+}
