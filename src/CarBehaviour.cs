@@ -170,7 +170,12 @@ public class CarBehaviour : MonoBehaviour
         }
         else if (this.mCar.pIsAi)
         {
-
+            if (other.CompareTag("PropBox"))
+            {
+                other.gameObject.SetActive(false);
+                LogicGame.instance.PickPropBox_AiCar(this.mCar);
+                UI.UIPageSystem.instance.pBlockOP.BeginNoBlock(3f, OnBlockOPPropBoxActive, other);
+            }
         }
 
         if (other.CompareTag("JiaSu"))

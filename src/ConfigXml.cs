@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ConfigXml : BaseConfigXml {
+public class ConfigXml : ConfigXmlBase {
 	
 	public ConfigXml()
 	{

@@ -24,7 +24,7 @@ public class Craft : NPC
         {
             // If the item info is missing, mMainGO is not created here and the position setup
             // below relies on it already existing.
-            mMainGO = Instantiate(Resources.Load(itemInfo.pGunCfg.pPrefabCraftPath)) as GameObject;
+            mMainGO = GameObject.Instantiate(Resources.Load(itemInfo.pGunCfg.pPrefabCraftPath)) as GameObject;
         }
         CheckPoint cp_init = LogicGame.instance.GetFinalCheckPoint(4);
         mMainGO.transform.position = cp_init.GetPoint() + Vector3.up * 0.5f;
@@ -42,8 +42,8 @@ public class Craft : NPC
         mEngineSound = AudioSystem.instance.pSound.CreateSound(sParam);
         mEngineSound.pPitch = 0;
 
-        GameObject craftTail_L = Instantiate(Resources.Load("Effect/CraftTail")) as GameObject;
-        GameObject craftTail_R = Instantiate(Resources.Load("Effect/CraftTail")) as GameObject;
+        GameObject craftTail_L = GameObject.Instantiate(Resources.Load("Effect/CraftTail")) as GameObject;
+        GameObject craftTail_R = GameObject.Instantiate(Resources.Load("Effect/CraftTail")) as GameObject;
         craftTail_L.transform.SetParent(mBodyTransform.Find("weiyan01"), false);
         craftTail_R.transform.SetParent(mBodyTransform.Find("weiyan02"), false);
 

@@ -13,7 +13,7 @@ public class GSRace : GSBase{
     {
         base.OnActivate(statePrev);
 
-        UI.UIPRaceMenu uiRaceMenu = UI.UIPageSystem.instance.CreateAndGetUIPage<UI.UIPRaceMenu>();
+        UIPRaceMenu uiRaceMenu = UI.UIPageSystem.instance.CreateAndGetUIPage<UIPRaceMenu>();
         if(null != uiRaceMenu)
         {
             uiRaceMenu.Show();
@@ -50,7 +50,7 @@ public class GSRace : GSBase{
 
         AudioSystem.instance.pBGMusic.Atom_StopFade();
 
-        UI.UIPRaceMenu uiRaceMenu = UI.UIPageSystem.instance.GetUIPage<UI.UIPRaceMenu>();
+        UIPRaceMenu uiRaceMenu = UI.UIPageSystem.instance.GetUIPage<UIPRaceMenu>();
         if (null != uiRaceMenu)
         {
             UI.UIPageSystem.instance.DeleteUIPage(uiRaceMenu);

@@ -1329,7 +1329,7 @@ public class LogicGame : ISysMsgDlg {
                     if (ItemSystem.instance.pMissionCfgMgr.IfCanUnlockNextMission(preUnclockId, out nextMAI, out nextMissionItemInfo) || !(nextMAI != null && nextMAI.pIsLock > 0 || nextMAI == null))
                     {
                         ++preUnclockId;
-                        if (nextMAI.pIsLock != 0)
+                        if (nextMAI != null && nextMAI.pIsLock != 0)
                         {
                             nextMAI.pIsLock = 0;
                             if (!ifSetNextMissionCanPlay)

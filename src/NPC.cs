@@ -1073,7 +1073,7 @@ public class NPC
         GameObject contactPointEffect = GameObject.Instantiate(Resources.Load("Effect/PengZhuang")) as GameObject;
         contactPointEffect.transform.position = cp.point;
         contactPointEffect.transform.forward = mMoveDirection;
-        AudioSystem.instance.pSound.PlaySoundsInChildren(contactPointEffect.transform, ESoundType.Game);
+        AudioSystem.instance.pSound.PlaySoundInChildren(contactPointEffect.transform, ESoundType.Game);
         contactPointEffect.transform.SetParent(mBodyTransform, true);
         GameObject.Destroy(contactPointEffect, 0.5f);
         if (mNowSpeed > 30)
@@ -1210,7 +1210,7 @@ public class NPC
         GameObject contactPointEffect = GameObject.Instantiate(Resources.Load("Effect/PengZhuang")) as GameObject;
         contactPointEffect.transform.position = cp.point;
         contactPointEffect.transform.forward = mMoveDirection;
-        AudioSystem.instance.pSound.PlaySoundsInChildren(contactPointEffect.transform, ESoundType.Game);
+        AudioSystem.instance.pSound.PlaySoundInChildren(contactPointEffect.transform, ESoundType.Game);
         contactPointEffect.transform.SetParent(mBodyTransform, true);
         GameObject.Destroy(contactPointEffect, 0.5f);
         if (mNowSpeed > 50)
@@ -1806,11 +1806,11 @@ public class NPC
                       }
                       else if (lessMeCount == 2)
                       {
-                        UIPageSystem.instance.pFloatTips.Show(TextSystem.instance.pGameText.GetData("ission.player2.Chongxian.Desc"));
+                        UIPageSystem.instance.pFloatTips.Show(TextSystem.instance.pGameText.GetData("Mission.player2.Chongxian.Desc"));
                       }
                       else if (lessMeCount == 1)
                       {
-                        UIPageSystem.instance.pFloatTips.Show(TextSystem.instance.pGameText.GetData("ission.player1.Chongxian.Desc"));
+                        UIPageSystem.instance.pFloatTips.Show(TextSystem.instance.pGameText.GetData("Mission.player1.Chongxian.Desc"));
                       }
                     }
                     StopEngineNow();
@@ -2350,11 +2350,11 @@ public class NPC
       }
       else
       {
-        if (LogicEndless.instance.pCurMapId == 1)
+        if (LogicEndless.instance.pSelectedMapId == 1)
           Onhurt(20);
-        else if (LogicEndless.instance.pCurMapId == 2)
+        else if (LogicEndless.instance.pSelectedMapId == 2)
           Onhurt(30);
-        else if (LogicEndless.instance.pCurMapId == 3)
+        else if (LogicEndless.instance.pSelectedMapId == 3)
           Onhurt(40);
       }
       CheckIfReLive();

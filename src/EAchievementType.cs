@@ -1,0 +1,8 @@
+public enum EAchievementType
+{
+    PickUpCoin = 0,
+    WinCnt,
+    KillCnt,
+    StarCnt,
+    FinishMission,
+}

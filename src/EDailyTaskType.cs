@@ -1,0 +1,7 @@
+public enum EDailyTaskType
+{
+    PickUpCoin = 0,
+    WinCount,
+    Get3StarCount,
+    KillCount,
+}

@@ -1,0 +1,8 @@
+public enum EGiftID
+{
+    None = 0,
+    Revive,
+    BuyDoubleCoin,
+    Invincible,
+    Prop,
+}

@@ -1,0 +1,6 @@
+public enum EPayType
+{
+    Coin = 0,
+    Crystal,
+    Diamond,
+}

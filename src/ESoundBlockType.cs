@@ -1,0 +1,5 @@
+public enum ESoundBlockType
+{
+    None,
+    All,
+}

@@ -1,0 +1,5 @@
+public enum GuideState
+{
+    None = 0,
+    EndGuide,
+}

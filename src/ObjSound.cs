@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// A sound object made by SoundPlayer.CreateSound (an engine or drift sound). Nothing is heard:
+/// Play and Stop log one line each unless sounds are blocked; pitch and loop hold their values.
+/// </summary>
+public class ObjSound
+{
+    private SoundParam mParam;
+    public string pName { get { return mParam.pContent.pName; } }
+    public ESoundType pType { get { return mParam.pContent.pType; } }
+    public bool pAutoDestroy { get { return mParam.pAutoDestroy; } }
+
+    private float mPitch = 1f;
+    public float pPitch { get { return mPitch; } set { mPitch = value; } }
+    private bool mLoop;
+    public bool pLoop { get { return mLoop; } set { mLoop = value; } }
+    private bool mIsPlaying;
+    public bool pIsPlaying { get { return mIsPlaying; } }
+
+    public ObjSound(SoundParam param)
+    {
+        mParam = param;
+        mLoop = param.pLoop;
+    }
+
+    public void Play()
+    {
+        mIsPlaying = true;
+        if (!AudioSystem.instance.pIsBlocked)
+        {
+            Debug.Log("[Sound] play " + pName);
+        }
+    }
+
+    public void Stop()
+    {
+        mIsPlaying = false;
+        if (!AudioSystem.instance.pIsBlocked)
+        {
+            Debug.Log("[Sound] stop " + pName);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+public class PayUI
+{
+    public static string GetPayIconPath(EPayType type)
+    {
+        return "DwzUI/Res/PayIcon/" + type.ToString();
+    }
+}
