@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A sound object made by SoundPlayer.CreateSound (an engine or drift sound). Nothing is heard:
-/// Play and Stop log one line each unless sounds are blocked; pitch and loop hold their values.
+/// Play, and Stop of a playing sound, log one line each unless sounds are blocked; pitch and loop hold their values.
 /// </summary>
 public class ObjSound
 {
@@ -35,6 +35,10 @@ public class ObjSound
 
     public void Stop()
     {
+        if (!mIsPlaying)
+        {
+            return;
+        }
         mIsPlaying = false;
         if (!AudioSystem.instance.pIsBlocked)
         {

@@ -4,13 +4,10 @@ namespace UGUI
 {
     /// <summary>
     /// Wraps the UnityEngine.UI.Slider on the same game object, adding one if there is none.
-    /// The Slider keeps its 0..1 range and shows pValue / pMaxValue.
     /// </summary>
     public class UISlider : UIControl
     {
         private Slider mSlider;
-        private float mValue = 0f;
-        private float mMaxValue = 1f;
 
         public Slider pSlider
         {
@@ -30,27 +27,17 @@ namespace UGUI
 
         public float pMaxValue
         {
-            get { return mMaxValue; }
-            set
-            {
-                mMaxValue = value;
-                Refresh();
-            }
+            get { return pSlider.maxValue; }
+            set { pSlider.maxValue = value; }
         }
 
+        /// <summary>
+        /// Kept between the slider's minimum and pMaxValue, so set pMaxValue first.
+        /// </summary>
         public float pValue
         {
-            get { return mValue; }
-            set
-            {
-                mValue = value;
-                Refresh();
-            }
-        }
-
-        private void Refresh()
-        {
-            pSlider.value = mMaxValue > 0f ? UnityEngine.Mathf.Clamp01(mValue / mMaxValue) : 0f;
+            get { return pSlider.value; }
+            set { pSlider.value = value; }
         }
     }
 }

@@ -15,11 +15,18 @@ namespace UGUI
             get { return mCamera; }
         }
 
+        /// <summary>
+        /// An orthographic camera 100 in front of the root, one unit a pixel, so a screen point
+        /// lands on the pages' plane at its offset from the screen centre, as on a canvas.
+        /// </summary>
         internal void Init()
         {
             GameObject cameraObj = new GameObject("Camera");
             cameraObj.transform.SetParent(transform, false);
+            cameraObj.transform.localPosition = new Vector3(0f, 0f, -100f);
             mCamera = cameraObj.AddComponent<Camera>();
+            mCamera.orthographic = true;
+            mCamera.orthographicSize = Screen.height * 0.5f;
         }
     }
 

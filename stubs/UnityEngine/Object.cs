@@ -149,12 +149,30 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if ((object)obj == null || obj.mDestroyed) return;
+            if (IsAsset(obj))
+            {
+                Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+                return;
+            }
             FrameLoop.ScheduleDestroy(obj, t);
+        }
+
+        private static bool IsAsset(Object obj)
+        {
+            GameObject go = obj as GameObject;
+            Component comp = obj as Component;
+            if ((object)comp != null) go = comp.mGameObject;
+            return (object)go != null && !go.mInScene;
         }
 
         public static void DestroyImmediate(Object obj)
         {
             if ((object)obj == null || obj.mDestroyed) return;
+            if (IsAsset(obj))
+            {
+                Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+                return;
+            }
             GameObject go = obj as GameObject;
             if (go != null)
             {

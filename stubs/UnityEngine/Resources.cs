@@ -63,7 +63,7 @@ namespace UnityEngine
             }
             foreach (Object asset in cached)
             {
-                if (systemTypeInstance.IsInstanceOfType(asset)) return asset;
+                if (asset != null && systemTypeInstance.IsInstanceOfType(asset)) return asset;
             }
             Object result = LoadUncached(path, systemTypeInstance);
             if (result != null) cached.Add(result);
