@@ -105,8 +105,7 @@ namespace UnityEngine
             {
                 Type type = FindType(typeName);
                 if (type == null) throw new Exception("unknown component type " + typeName);
-                Component existing = go.GetComponent(type);
-                target = existing != null && existing.GetType() == type ? existing : go.AddComponent(type);
+                target = go.AddComponent(type);
             }
             if (args == null) return;
             foreach (string pair in args.Split(','))
