@@ -72,7 +72,7 @@ public static class PlayerHost
     }
 
     // The object at PATH: the first segment names an active page, the rest is a path below it.
-    private static GameObject FindTarget(string path)
+    public static GameObject FindTarget(string path)
     {
         int slash = path.IndexOf('/');
         string pageName = slash < 0 ? path : path.Substring(0, slash);
@@ -86,7 +86,7 @@ public static class PlayerHost
         return null;
     }
 
-    private static void Pointer(string path, bool down, bool up)
+    public static void Pointer(string path, bool down, bool up)
     {
         GameObject target = FindTarget(path);
         if (target == null)
