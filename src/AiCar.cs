@@ -43,6 +43,7 @@ public class AiCar : NPC
             SetAiPrefabPaths(this);
         }
         mMainGO = GameObject.Instantiate(Resources.Load(mAiCarPrefabPath)) as GameObject;
+        Debug.Log("[Racer] " + (pIsPingminChe ? "traffic car " : "AI car ") + mMainGO.name);
 
         SetRigidbodyAndCollider();
 

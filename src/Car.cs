@@ -23,6 +23,7 @@ public class Car : NPC
         {
             mMainGO = GameObject.Instantiate(Resources.Load(itemInfo.pGunCfg.pPrefabCarPath)) as GameObject;
         }
+        Debug.Log("[Racer] host " + mMainGO.name);
         CheckPoint cp_init = LogicGame.instance.GetFinalCheckPoint(4);
         mMainGO.transform.position = cp_init.GetPoint() + Vector3.up * 0.5f;
         mMainGO.transform.rotation = Quaternion.LookRotation(cp_init.GetDirection());

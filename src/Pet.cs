@@ -20,6 +20,7 @@ public class Pet
         if (mPetInfo != null)
         {
             mPetGO = GameObject.Instantiate(Resources.Load(mPetInfo.pPetCfg.pPrefabPath)) as GameObject;
+            Debug.Log("[Racer] pet " + mPetGO.name);
             mPetGO.transform.position = GetFollowPoint();
             mPetGO.transform.rotation = mFollowNPC.mRigidbodyTransform.rotation;
         }
