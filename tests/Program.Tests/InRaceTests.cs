@@ -1,0 +1,311 @@
+using System.Reflection;
+using UGUI;
+using UI;
+using UnityEngine;
+using Xunit;
+
+// Issue 4: the jobs of a running race, played through the HUD and the pages.
+public class InRaceTests
+{
+    private static void StartRace(uint missionId)
+    {
+        GameHarness.StartMission(missionId);
+        GameHarness.RunUntil(() =>
+        {
+            if (Shown("UIPMissionTip/BtnOK")) GameHarness.Tap("UIPMissionTip/BtnOK");
+            if (Shown("UIPFirstGameTeach/BtnClose")) GameHarness.Tap("UIPFirstGameTeach/BtnClose");
+            return LogicGame.instance.mStartRace;
+        }, 20f);
+    }
+
+    // No trigger callbacks in the stand-in: call it as Unity would.
+    private static Collider EnterPropBox(NPC car)
+    {
+        GameObject box = new GameObject("PropBox");
+        box.tag = "PropBox";
+        Collider boxCollider = box.AddComponent<BoxCollider>();
+        typeof(CarBehaviour).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(car.mMainGO.GetComponent<CarBehaviour>(), new object[] { boxCollider });
+        return boxCollider;
+    }
+
+    private static NPC Host { get { return LogicGame.instance.pPlayerHost; } }
+
+    private static string Text(string path) { return PlayerHost.FindTarget(path).GetComponent<UIText>().pText; }
+
+    private static bool Shown(string path)
+    {
+        GameObject go = PlayerHost.FindTarget(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    private static uint Count(uint itemId) { return PlayerArchiveMgr.instance.GetItemArchiveInfo(itemId).pCount; }
+
+    // Taps until none is left; one more opens the Prop gift and pauses; close unpauses.
+    private static void UseUpThenGift(string button, uint itemId)
+    {
+        while (Count(itemId) > 0)
+        {
+            uint before = Count(itemId);
+            GameHarness.Tap("UIPRaceMenu/" + button);
+            Assert.Equal(before - 1, Count(itemId));
+            Assert.Equal((before - 1).ToString(), Text("UIPRaceMenu/" + button + "/ItemCnt/Text"));
+        }
+        GameHarness.Tap("UIPRaceMenu/" + button);
+        Assert.True(Shown("UIPGift"));
+        Assert.Equal("Prop", Text("UIPGift/TxtTitle"));
+        Assert.Equal(0f, Time.timeScale);
+        GameHarness.Tap("UIPGift/BtnClose");
+        Assert.False(Shown("UIPGift"));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void N2OBoostsAndWithNoneLeftOpensPropGift()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameHarness.Tap("UIPRaceMenu/BtnN2O");
+        Assert.True(Host.mSpeedUp);
+        Assert.True(Shown("UIPRaceMenu/UsePropTips"));
+        UseUpThenGift("BtnN2O", PlayerArchiveMgr.RACE_NO2_ITEM_ID);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void OtherItemButtonsTriggerAndWithNoneLeftOpenPropGift()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameHarness.Tap("UIPRaceMenu/BtnYinshen");
+        Assert.True(Host.mIsInvisible);
+        GameHarness.Tap("UIPRaceMenu/BtnHudun");
+        Assert.True(Host.mIsInvincible);
+        GameHarness.Tap("UIPRaceMenu/BtnMafengwo");
+        Assert.NotNull(GameObject.Find("FeiDan"));
+        UseUpThenGift("BtnYinshen", PlayerArchiveMgr.RACE_YINSHEN_ITEM_ID);
+        UseUpThenGift("BtnHudun", PlayerArchiveMgr.RACE_HUDUN_ITEM_ID);
+        UseUpThenGift("BtnMafengwo", PlayerArchiveMgr.RACE_MAFENGWO_ITEM_ID);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void HornetNestFliesAlongTheCheckpoints()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameHarness.Tap("UIPRaceMenu/BtnMafengwo");
+        MafengwoBehaviour nest = GameObject.Find("FeiDan").GetComponent<MafengwoBehaviour>();
+        int startCP = nest.mCurCPId;
+        GameHarness.Run(2);
+        Assert.NotEqual(startCP, nest.mCurCPId);
+        GameHarness.Run(5);
+        Assert.Null(GameObject.Find("FeiDan"));
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void PropBoxItemIsUsedFromPropButton()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameObject box = EnterPropBox(Host).gameObject;
+        Assert.False(box.activeSelf);
+        Assert.NotEqual(EPropBoxItem.None, Host.pCurPropItem);
+        Assert.True(Shown("UIPRaceMenu/PropBtn/prop"));
+        GameHarness.Tap("UIPRaceMenu/PropBtn/prop");
+        Assert.Equal(EPropBoxItem.None, Host.pCurPropItem);
+        Assert.False(Shown("UIPRaceMenu/PropBtn/prop"));
+        GameHarness.Run(3.1f);
+        Assert.True(box.activeSelf);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void AiCarHandsPropBoxToLogicGame()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        NPC ai = LogicGame.instance.mPlayersList.Find(p => p.pIsAi);
+        // Seed so the box gives HuDun (2): the AI uses it at once.
+        int seed = 0;
+        while (new System.Random(seed).Next(1, 4) != 2) seed++;
+        Random.InitState(seed);
+        Assert.False(ai.mIsInvincible);
+        GameObject box = EnterPropBox(ai).gameObject;
+        Assert.False(box.activeSelf);
+        Assert.True(ai.mIsInvincible);
+        Assert.Equal(EPropBoxItem.None, ai.pCurPropItem);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void CtrModeSwitchIsSavedForNextRun()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameHarness.Tap("UIPRaceMenu/ImgCtrMode");
+        Assert.Equal(1, LogicGame.GetCtrMode());
+        Assert.True(Shown("UIPRaceMenu/ImgLTouch"));
+        GameHarness.Restart();
+        StartRace(1);
+        Assert.Equal(1, LogicGame.GetCtrMode());
+        Assert.True(Shown("UIPRaceMenu/ImgRTouch"));
+    }
+
+    [Fact]
+    public void HeldTouchAreasSteer()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameHarness.Tap("UIPRaceMenu/ImgCtrMode");
+        PlayerHost.Pointer("UIPRaceMenu/ImgLTouch", true, false);
+        GameHarness.Run(0.1f);
+        Assert.True(LogicGame.instance.pAxisH < 0);
+        PlayerHost.Pointer("UIPRaceMenu/ImgLTouch", false, true);
+        PlayerHost.Pointer("UIPRaceMenu/ImgRTouch", true, false);
+        GameHarness.Run(1f);
+        Assert.Equal(1f, Host.mAxisH);
+        PlayerHost.Pointer("UIPRaceMenu/ImgRTouch", false, true);
+        GameHarness.Run(0.1f);
+        Assert.Equal(0f, Host.mAxisH);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void PauseThenContinueOrQuitCancelGoesOn()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameHarness.Tap("UIPRaceMenu/BtnPause");
+        Assert.True(Shown("UIPMissionPause"));
+        Assert.Equal(0f, Time.timeScale);
+        GameHarness.Tap("UIPMissionPause/BtnContinue");
+        Assert.False(Shown("UIPMissionPause"));
+        Assert.Equal(1f, Time.timeScale);
+        GameHarness.Tap("UIPRaceMenu/BtnPause");
+        GameHarness.Tap("UIPMissionPause/BtnQuit");
+        Assert.False(Shown("UIPMissionPause"));
+        Assert.True(Shown("UIPQuitTip"));
+        Assert.Equal(0f, Time.timeScale);
+        GameHarness.Tap("UIPQuitTip/BtnCancel");
+        Assert.False(Shown("UIPQuitTip"));
+        Assert.Equal(1f, Time.timeScale);
+        float t = LogicGame.instance.pTimeEscape;
+        GameHarness.Run(1);
+        Assert.True(LogicGame.instance.pTimeEscape > t);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    private static void QuitToChoose(uint missionId, string state)
+    {
+        GameHarness.Reset();
+        StartRace(missionId);
+        GameHarness.Tap("UIPRaceMenu/BtnPause");
+        GameHarness.Tap("UIPMissionPause/BtnQuit");
+        GameHarness.Tap("UIPQuitTip/BtnOk");
+        GameHarness.RunUntil(() => GameStateMgr.instance.pCurState.pStateName == state, 10f);
+        Assert.Null(LogicGame.instance.pPlayerHost);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void PauseQuitOkGoesToMissionOrEndlessChoose()
+    {
+        QuitToChoose(1, "GSMissionChoose");
+        QuitToChoose(5, "GSEndlessChoose");
+    }
+
+    [Fact]
+    public void ComboShowsActionThenCountThenHides()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameHarness.RunUntil(() => !Shown("UIPCombo"), 10f);
+        GameHarness.Tap("UIPRaceMenu/BtnN2O");
+        Assert.Equal("Nitro!", Text("UIPCombo/TxtAction"));
+        Assert.False(Shown("UIPCombo/TxtCount"));
+        GameHarness.Tap("UIPRaceMenu/BtnYinshen");
+        Assert.Equal("x1", Text("UIPCombo/TxtCount"));
+        Assert.True(Shown("UIPCombo/TxtCount"));
+        GameHarness.RunUntil(() => !Shown("UIPCombo"), 6f);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void AimedHostLosesControlAfterCountDown()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        LogicGame.instance.TriggerAimHost();
+        GameHarness.Run(2.8f);
+        Assert.False(Host.mIsLoseControl);
+        GameHarness.Run(0.4f);
+        Assert.True(Host.mIsLoseControl);
+        Assert.Equal(Host.pMaxHp - 25, Host.pHp);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    // A hit kills the host: NPC.CheckIfReLive -> ShowReLive -> Revive gift.
+    private static void DieToReviveGift()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        Host.pHp = 10;
+        LogicGame.instance.TriggerAimHost();
+        GameHarness.RunUntil(() => Shown("UIPGift"), 8f);
+        Assert.Equal("Revive", Text("UIPGift/TxtTitle"));
+        Assert.True(LogicGame.instance.pIsReLiveUI);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0, Host.pHp);
+    }
+
+    [Fact]
+    public void ReviveGiftCloseEndsRaceAsLoss()
+    {
+        DieToReviveGift();
+        GameHarness.Tap("UIPGift/BtnClose");
+        Assert.True(LogicGame.instance.mRaceOver);
+        Assert.Equal(0u, PlayerArchiveMgr.instance.pPlayerArchiveInfo.pMissionWinAccCnt);
+        Assert.False(LogicGame.instance.pIsReLiveUI);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void ReviveGiftPurchaseRefusedUnpaidRevivesWhenPaid()
+    {
+        DieToReviveGift();
+        GameHarness.Tap("UIPGift/BtnBuy");
+        Assert.True(Shown("UIPGift"));
+        Assert.Equal(0, Host.pHp);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(LogicGiftSystem.instance.IsEverBuy(EGiftID.Revive));
+        StoreService.instance.SetPaidForTest(true);
+        GameHarness.Tap("UIPGift/BtnBuy");
+        Assert.False(Shown("UIPGift"));
+        Assert.Equal(Host.pMaxHp, Host.pHp);
+        Assert.False(LogicGame.instance.pIsReLiveUI);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(LogicGiftSystem.instance.IsEverBuy(EGiftID.Revive));
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void BuyReLivePaysDiamondsAndRefusesWhenShort()
+    {
+        DieToReviveGift();
+        PlayerArchiveInfo info = PlayerArchiveMgr.instance.pPlayerArchiveInfo;
+        info.pDiamond = 9;
+        Assert.Equal(EPayResultCode.PC_NOT_ENOUGH_MONEY, LogicGame.instance.RequestReLive());
+        Assert.Equal(9u, info.pDiamond);
+        Assert.Equal(0, Host.pHp);
+        info.pDiamond = 10;
+        Assert.Equal(EPayResultCode.PC_SUCCESS, LogicGame.instance.RequestReLive());
+        Assert.Equal(0u, info.pDiamond);
+        Assert.Equal(Host.pMaxHp, Host.pHp);
+        Assert.Equal(1u, LogicGame.instance.pReLiveCnt);
+        Assert.Empty(GameHarness.mErrors);
+    }
+}
