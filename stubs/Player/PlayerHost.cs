@@ -56,6 +56,8 @@ public static class PlayerHost
             }
             FrameLoop.Tick(FrameTime);
         }
+        // Unity writes PlayerPrefs to disk when the application quits.
+        PlayerPrefs.Save();
         return 0;
     }
 
