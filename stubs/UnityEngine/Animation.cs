@@ -7,11 +7,6 @@ namespace UnityEngine
 {
     public enum WrapMode
     {
-        Default = 0,
-        Once = 1,
-        Clamp = 1,
-        Loop = 2,
-        PingPong = 4,
         ClampForever = 8
     }
 
@@ -19,7 +14,6 @@ namespace UnityEngine
     {
         public string name { get; set; }
         public WrapMode wrapMode { get; set; }
-        public float speed { get; set; } = 1f;
         public float time { get; set; }
     }
 
@@ -44,35 +38,9 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying
-        {
-            get { return mPlaying != null; }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            return mPlaying == name;
-        }
-
-        public bool Play(string animation)
-        {
-            StartClip(animation);
-            return true;
-        }
-
         public void CrossFade(string animation)
         {
             StartClip(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength)
-        {
-            StartClip(animation);
-        }
-
-        public void Stop()
-        {
-            mPlaying = null;
         }
 
         private void StartClip(string animation)
@@ -89,24 +57,9 @@ namespace UnityEngine
         [NonSerialized]
         private bool mPlaying;
 
-        public bool isPlaying
-        {
-            get { return mPlaying; }
-        }
-
-        public void Play()
-        {
-            Play(true);
-        }
-
         public void Play(bool withChildren)
         {
             SetPlaying(withChildren, true);
-        }
-
-        public void Stop()
-        {
-            Stop(true);
         }
 
         public void Stop(bool withChildren)

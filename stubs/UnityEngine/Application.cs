@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
 
-        public int priority { get; set; }
-
         public bool isDone
         {
             get { return mIsDone; }
@@ -57,16 +55,6 @@ namespace UnityEngine
             op.mSceneName = name;
             sPending.Add(op);
             return op;
-        }
-
-        public static void LoadLevel(string name)
-        {
-            LoadScene(name);
-        }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
         }
 
         // Called by FrameLoop at the start of each frame.

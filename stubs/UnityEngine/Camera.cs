@@ -8,22 +8,8 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera cam in FindObjectsOfType<Camera>())
-                {
-                    if (cam.CompareTag("MainCamera")) return cam;
-                }
-                return null;
-            }
-        }
 
         public int pixelWidth
         {

@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop (stand-in extra, not a Unity type): FrameLoop.Tick runs one frame
-// the way Unity does: scene loads, Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, then
+// the way Unity does: scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate, then
 // the deferred Destroys. Lifecycle methods are found by name by reflection, private or public.
 using System;
 using System.Collections;
@@ -10,14 +10,6 @@ namespace UnityEngine
 {
     public static class FrameLoop
     {
-        private class InvokeEntry
-        {
-            public MonoBehaviour mOwner;
-            public string mMethod;
-            public double mDue;
-            public float mRepeat;
-        }
-
         private class DestroyEntry
         {
             public Object mTarget;
@@ -26,7 +18,6 @@ namespace UnityEngine
 
         private static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
-        private static readonly List<InvokeEntry> sInvokes = new List<InvokeEntry>();
         private static readonly List<DestroyEntry> sDestroys = new List<DestroyEntry>();
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> sMethods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
@@ -71,7 +62,6 @@ namespace UnityEngine
                 if (mb.mLive) CallMessage(mb, "Update");
             }
 
-            RunInvokes();
             RunCoroutines();
 
             foreach (MonoBehaviour mb in sBehaviours.ToArray())
@@ -96,7 +86,6 @@ namespace UnityEngine
             }
             sBehaviours.Clear();
             sCoroutines.Clear();
-            sInvokes.Clear();
             sDestroys.Clear();
             Time.ResetAll();
             Application.ResetAll();
@@ -253,48 +242,6 @@ namespace UnityEngine
                 if (c.mDone) continue;
                 if (c.mOwner.mDestroyed || !c.mOwner.gameObject.activeInHierarchy) continue;
                 if (IsReady(c)) Step(c);
-            }
-        }
-
-        // ---- invoke ----
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            InvokeEntry e = new InvokeEntry();
-            e.mOwner = owner;
-            e.mMethod = method;
-            e.mDue = Time.sTime + time;
-            e.mRepeat = repeat;
-            sInvokes.Add(e);
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            sInvokes.RemoveAll(e => e.mOwner == owner && (method == null || e.mMethod == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return sInvokes.Exists(e => e.mOwner == owner && e.mMethod == method);
-        }
-
-        private static void RunInvokes()
-        {
-            List<InvokeEntry> due = sInvokes.FindAll(e => e.mDue <= Time.sTime + 1e-6);
-            due.Sort((a, b) => a.mDue.CompareTo(b.mDue));
-            foreach (InvokeEntry e in due)
-            {
-                if (!sInvokes.Contains(e)) continue;
-                if (e.mRepeat > 0f) e.mDue += e.mRepeat;
-                else sInvokes.Remove(e);
-                if (e.mOwner.mDestroyed) continue;
-                MethodInfo method = FindMessage(e.mOwner.GetType(), e.mMethod);
-                if (method == null)
-                {
-                    Debug.LogError("Trying to Invoke method: " + e.mOwner.GetType().Name + "." + e.mMethod + " couldn't be called.");
-                    continue;
-                }
-                CallMessage(e.mOwner, e.mMethod);
             }
         }
 

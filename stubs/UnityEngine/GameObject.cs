@@ -18,17 +18,8 @@ namespace UnityEngine
         private string mTag = "Untagged";
         private int mLayer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         internal GameObject(string name, bool inScene, bool rectTransform)
@@ -45,11 +36,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return mTransform; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public string tag
@@ -201,11 +187,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> result = new List<T>();
@@ -218,18 +199,6 @@ namespace UnityEngine
             if (!includeInactive && !activeInHierarchy) return;
             result.AddRange(GetComponents<T>());
             foreach (Transform child in mTransform.mChildren) child.gameObject.CollectInChildren(result, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            Transform t = mTransform;
-            while (t != null)
-            {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null) return found;
-                t = t.parent;
-            }
-            return default(T);
         }
 
         // ---- find ----
@@ -267,17 +236,6 @@ namespace UnityEngine
                 if (go.mTag == tag && go.activeInHierarchy) result.Add(go);
             }
             return result.ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
         }
 
         // ---- destroy ----

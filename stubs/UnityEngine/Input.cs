@@ -38,50 +38,10 @@ namespace UnityEngine
             { "ground", 10 },
         };
 
-        private int mMask;
-
-        public int value
-        {
-            get { return mMask; }
-            set { mMask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.mMask;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask = new LayerMask();
-            mask.mMask = intVal;
-            return mask;
-        }
-
         public static int NameToLayer(string layerName)
         {
             int layer;
             return sLayers.TryGetValue(layerName, out layer) ? layer : -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> pair in sLayers)
-            {
-                if (pair.Value == layer) return pair.Key;
-            }
-            return "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.MonoBehaviour: lifecycle state (Awake, OnEnable, Start, OnDisable,
-// OnDestroy as Unity calls them), coroutines and Invoke; the calls are made by FrameLoop.
+// OnDestroy as Unity calls them) and coroutines; the calls are made by FrameLoop.
 using System;
 using System.Collections;
 
@@ -48,7 +48,6 @@ namespace UnityEngine
             }
             if (mAwoken) FrameLoop.CallMessage(this, "OnDestroy");
             FrameLoop.StopCoroutines(this, null);
-            FrameLoop.CancelInvokes(this, null);
             FrameLoop.Unregister(this);
         }
 
@@ -68,48 +67,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null) FrameLoop.StopCoroutine(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (routine != null) FrameLoop.StopCoroutines(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            FrameLoop.StopCoroutines(this, null);
-        }
-
-        // ---- invoke ----
-
-        public void Invoke(string methodName, float time)
-        {
-            FrameLoop.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            FrameLoop.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            FrameLoop.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            FrameLoop.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return FrameLoop.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 

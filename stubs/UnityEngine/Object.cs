@@ -34,11 +34,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID()
-        {
-            return mInstanceId;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -99,44 +94,6 @@ namespace UnityEngine
             copy.mName = original.mName + "(Clone)";
             copy.mDestroyed = false;
             return copy;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Instantiate(original);
-            Transform t = TransformOf(copy);
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return copy;
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            Object copy = Instantiate(original);
-            Transform t = TransformOf(copy);
-            if (t != null) t.SetParent(parent, false);
-            return copy;
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        private static Transform TransformOf(Object o)
-        {
-            GameObject go = o as GameObject;
-            if (go != null) return go.transform;
-            Component comp = o as Component;
-            return comp != null ? comp.transform : null;
         }
 
         // ---- Destroy ----
@@ -234,12 +191,6 @@ namespace UnityEngine
             }
             return result.ToArray();
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
-        }
     }
 
     public class Component : Object
@@ -259,12 +210,6 @@ namespace UnityEngine
             get { return mGameObject != null ? mGameObject.transform : null; }
         }
 
-        public string tag
-        {
-            get { return mGameObject.tag; }
-            set { mGameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return mGameObject.CompareTag(tag);
@@ -275,11 +220,6 @@ namespace UnityEngine
             return mGameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return mGameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return mGameObject.GetComponents<T>();
@@ -288,26 +228,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return mGameObject.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return mGameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return mGameObject.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return mGameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return mGameObject.GetComponentInParent<T>();
         }
 
         // Lifecycle hooks for MonoBehaviour; plain components have none.

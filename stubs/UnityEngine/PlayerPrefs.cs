@@ -114,41 +114,15 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             object value;
             return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            object value;
-            return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-        }
-
         public static void SetString(string key, string value)
         {
             Values[key] = value ?? "";
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, "");
         }
 
         public static string GetString(string key, string defaultValue)
@@ -160,11 +134,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
         }
 
         public static void DeleteAll()

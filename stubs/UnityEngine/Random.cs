@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Random: Range (int max exclusive, float max inclusive), value, InitState.
+// Stand-in for Unity's UnityEngine.Random: Range (int max exclusive, float max inclusive), InitState.
 namespace UnityEngine
 {
     public static class Random
@@ -8,11 +8,6 @@ namespace UnityEngine
         public static void InitState(int seed)
         {
             sRandom = new System.Random(seed);
-        }
-
-        public static float value
-        {
-            get { return (float)sRandom.NextDouble(); }
         }
 
         public static int Range(int minInclusive, int maxExclusive)

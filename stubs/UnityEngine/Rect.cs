@@ -22,18 +22,6 @@ namespace UnityEngine
         public float y { get { return mY; } set { mY = value; } }
         public float width { get { return mWidth; } set { mWidth = value; } }
         public float height { get { return mHeight; } set { mHeight = value; } }
-        public float xMin { get { return mX; } }
-        public float yMin { get { return mY; } }
-        public float xMax { get { return mX + mWidth; } }
-        public float yMax { get { return mY + mHeight; } }
-        public Vector2 position { get { return new Vector2(mX, mY); } }
-        public Vector2 size { get { return new Vector2(mWidth, mHeight); } }
-        public Vector2 center { get { return new Vector2(mX + mWidth / 2f, mY + mHeight / 2f); } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
 
         public override string ToString()
         {

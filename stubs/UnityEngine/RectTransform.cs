@@ -33,34 +33,6 @@ namespace UnityEngine
             get { return parent as RectTransform; }
         }
 
-        public Vector2 anchorMin
-        {
-            get { return mAnchorMin; }
-            set
-            {
-                Vector2 ap = anchoredPosition;
-                mAnchorMin = value;
-                anchoredPosition = ap;
-            }
-        }
-
-        public Vector2 anchorMax
-        {
-            get { return mAnchorMax; }
-            set
-            {
-                Vector2 ap = anchoredPosition;
-                mAnchorMax = value;
-                anchoredPosition = ap;
-            }
-        }
-
-        public Vector2 pivot
-        {
-            get { return mPivot; }
-            set { mPivot = value; }
-        }
-
         public Vector2 sizeDelta
         {
             get { return mSizeDelta; }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering assets and renderers (Renderer, MeshRenderer, SkinnedMeshRenderer,
-// Material, Shader, Texture, Sprite, Font, FontStyle): they hold their values; nothing is drawn.
+// Material, Shader, Sprite, Font, FontStyle): they hold their values; nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -7,10 +7,7 @@ namespace UnityEngine
 {
     public enum FontStyle
     {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
+        Normal = 0
     }
 
     public class Shader : Object
@@ -28,14 +25,6 @@ namespace UnityEngine
             }
             return shader;
         }
-    }
-
-    public class Texture : Object
-    {
-    }
-
-    public class Texture2D : Texture
-    {
     }
 
     public class Sprite : Object
@@ -89,18 +78,6 @@ namespace UnityEngine
         private Material mSharedMaterial;
         [NonSerialized]
         private Material mInstance;
-
-        public bool enabled { get; set; } = true;
-
-        public Material sharedMaterial
-        {
-            get { return mInstance ?? mSharedMaterial; }
-            set
-            {
-                mSharedMaterial = value;
-                mInstance = null;
-            }
-        }
 
         // Reading gives this renderer its own copy of the shared material, as Unity does.
         public Material material

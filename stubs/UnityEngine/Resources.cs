@@ -11,10 +11,6 @@ namespace UnityEngine
     {
         private string mText = "";
 
-        public TextAsset()
-        {
-        }
-
         public TextAsset(string text)
         {
             mText = text;

@@ -38,21 +38,6 @@ namespace UnityEngine
             get { return sUnscaledDeltaTime; }
         }
 
-        public static float time
-        {
-            get { return sInFixedUpdate ? (float)sFixedTime : (float)sTime; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)sUnscaledTime; }
-        }
-
-        public static float fixedTime
-        {
-            get { return (float)sFixedTime; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return (float)sRealtime; }

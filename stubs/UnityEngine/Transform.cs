@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
         Self = 1
     }
 
@@ -34,16 +33,6 @@ namespace UnityEngine
         {
             get { return mParent; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.mParent != null) t = t.mParent;
-                return t;
-            }
         }
 
         public int childCount
@@ -106,47 +95,6 @@ namespace UnityEngine
                 t = found;
             }
             return t;
-        }
-
-        public Transform FindChild(string n)
-        {
-            return Find(n);
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            Transform t = this;
-            while (t != null)
-            {
-                if (t == parent) return true;
-                t = t.mParent;
-            }
-            return false;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return mParent != null ? mParent.mChildren.IndexOf(this) : 0;
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (mParent == null) return;
-            List<Transform> list = mParent.mChildren;
-            list.Remove(this);
-            if (index < 0) index = 0;
-            if (index > list.Count) index = list.Count;
-            list.Insert(index, this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (mParent != null) SetSiblingIndex(mParent.mChildren.Count);
         }
 
         public IEnumerator GetEnumerator()
@@ -247,27 +195,7 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return TransformPoint(vector) - TransformPoint(Vector3.zero);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-        }
-
         // ---- movement ----
-
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers, Space.Self);
-        }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
@@ -281,11 +209,6 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
         }
 
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
         public void Rotate(Vector3 axis, float angle)
         {
             Rotate(axis, angle, Space.Self);
@@ -296,33 +219,6 @@ namespace UnityEngine
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) localRotation = mLocalRotation * q;
             else rotation = q * rotation;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) position = position + TransformDirection(translation);
-            else position = position + translation;
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 dir = worldPosition - position;
-            if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
         }
     }
 

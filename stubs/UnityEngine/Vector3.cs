@@ -20,13 +20,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = 0f;
-        }
-
         public float this[int index]
         {
             get
@@ -75,11 +68,6 @@ namespace UnityEngine
             get { return Normalize(this); }
         }
 
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
         public static Vector3 Normalize(Vector3 value)
         {
             float mag = value.magnitude;
@@ -89,11 +77,6 @@ namespace UnityEngine
         public static float Magnitude(Vector3 vector)
         {
             return vector.magnitude;
-        }
-
-        public static float SqrMagnitude(Vector3 vector)
-        {
-            return vector.sqrMagnitude;
         }
 
         public static Vector3 Cross(Vector3 lhs, Vector3 rhs)

@@ -4,7 +4,6 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public class Image : Graphic
@@ -12,9 +11,7 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple = 0,
-            Sliced = 1,
-            Tiled = 2,
-            Filled = 3
+            Sliced = 1
         }
 
         private float mFillAmount = 1f;
