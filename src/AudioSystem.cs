@@ -13,7 +13,6 @@ public class AudioSystem
     public SoundPlayer pSound { get { return mSound; } }
 
     private ESoundBlockType mBlockType = ESoundBlockType.None;
-    public ESoundBlockType pBlockType { get { return mBlockType; } }
     public bool pIsBlocked { get { return mBlockType == ESoundBlockType.All; } }
 
     public void SetBlock(ESoundBlockType type)

@@ -7,9 +7,7 @@ using UnityEngine;
 public class BGMusicPlayer
 {
     private string mCurMusic = string.Empty;
-    public string pCurMusic { get { return mCurMusic; } }
     private bool mIsPlaying;
-    public bool pIsPlaying { get { return mIsPlaying; } }
 
     public void Play(string name)
     {

@@ -30,14 +30,10 @@ public class CameraMgr
     public NPC mFollowPlayer;
 
     private ECameraMode mMode = ECameraMode.None;
-    public ECameraMode pMode { get { return mMode; } }
 
     private float mShakeTime;
-    public float pShakeTime { get { return mShakeTime; } }
     private float mShakeRange;
-    public float pShakeRange { get { return mShakeRange; } }
     private bool mStopShake;
-    public bool pStopShake { get { return mStopShake; } }
 
     /// <summary>
     /// Calls CameraMgr's LateUpdate from the camera object.

@@ -1,13 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// One GameObject held by LogicGOCache: the path it was loaded from, whether it is in use, and
-/// the time left before it goes back to the cache (0 or less: until released).
+/// One cached GameObject's record; LogicGame only declares a field of this type.
 /// </summary>
 public class GOInfo
 {
-    public string pPath;
-    public GameObject pGameObject;
-    public bool pInUse;
-    public float pLifeTime;
 }

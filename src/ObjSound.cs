@@ -8,8 +8,6 @@ public class ObjSound
 {
     private SoundParam mParam;
     public string pName { get { return mParam.pContent.pName; } }
-    public ESoundType pType { get { return mParam.pContent.pType; } }
-    public bool pAutoDestroy { get { return mParam.pAutoDestroy; } }
 
     private float mPitch = 1f;
     public float pPitch { get { return mPitch; } set { mPitch = value; } }

@@ -19,7 +19,6 @@ public class SceneMgr
     private AsyncOperation mBlankAsyncOp;
     private Action mOnLoaded;
     private bool mIsLoading;
-    public bool pIsLoading { get { return mIsLoading; } }
 
     public void LoadScene(string sceneName, Action onLoaded)
     {

@@ -9,7 +9,6 @@ public class SectionBehaviour : MonoBehaviour
 {
     private List<GameObject> mContents = new List<GameObject>();
     private bool mVisible = true;
-    public bool pVisible { get { return mVisible; } }
 
     public void DoInit()
     {

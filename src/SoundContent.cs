@@ -6,7 +6,6 @@ public class SoundContent
     private string mName;
     public string pName { get { return mName; } }
     private ESoundType mType;
-    public ESoundType pType { get { return mType; } }
 
     public SoundContent(string name, ESoundType type)
     {

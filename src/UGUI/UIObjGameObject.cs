@@ -13,10 +13,5 @@ namespace UGUI
         {
             mGameObject = go;
         }
-
-        public GameObject pGameObject
-        {
-            get { return mGameObject; }
-        }
     }
 }

@@ -22,24 +22,6 @@ namespace UI
         private uint mNextId = 0;
         private List<BlockItem> mItems = new List<BlockItem>();
 
-        /// <summary>
-        /// True while a timer started by Begin runs.
-        /// </summary>
-        public bool pIsBlocking
-        {
-            get
-            {
-                for (int i = 0; i < mItems.Count; i++)
-                {
-                    if (mItems[i].mBlock)
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-        }
-
         public uint Begin(float time, Action<object> onFinish, object userData = null)
         {
             return Add(time, onFinish, userData, true);

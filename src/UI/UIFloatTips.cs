@@ -14,14 +14,6 @@ namespace UI
         private List<string> mTips = new List<string>();
         private float mCurTime = 0f;
 
-        /// <summary>
-        /// The tip on screen, or null.
-        /// </summary>
-        public string pCurTip
-        {
-            get { return mTips.Count > 0 ? mTips[0] : null; }
-        }
-
         public void Show(string text)
         {
             Debug.Log("[Tips] " + text);
