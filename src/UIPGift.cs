@@ -47,7 +47,7 @@ public class UIPGift : UIPageCore
         }
         else
         {
-            mTxtTitle.pText = gift1.ToString();
+            mTxtTitle.pText = TextSystem.instance.pGameText.GetData("Gift." + gift1);
             mTxtDesc.pText = string.Empty;
             mTxtBuy.pText = string.Empty;
         }

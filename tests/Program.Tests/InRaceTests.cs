@@ -53,7 +53,7 @@ public class InRaceTests
         }
         GameHarness.Tap("UIPRaceMenu/" + button);
         Assert.True(Shown("UIPGift"));
-        Assert.Equal("Prop", Text("UIPGift/TxtTitle"));
+        Assert.Equal("Race item pack", Text("UIPGift/TxtTitle"));
         Assert.Equal(0f, Time.timeScale);
         GameHarness.Tap("UIPGift/BtnClose");
         Assert.False(Shown("UIPGift"));
