@@ -11,6 +11,8 @@ public class LogicGiftSystem
     public static LogicGiftSystem instance { get { if (mInstance == null) mInstance = new LogicGiftSystem(); return mInstance; } }
 
     private const string EVER_BUY_KEY = "GiftEverBuy_";
+    // A Prop gift gives each race item as many as a new player starts with.
+    private const int PROP_GIFT_ITEM_CNT = 3;
 
     public void ShowGiftPage(EGiftID gift1, EGiftID gift2)
     {
@@ -26,7 +28,8 @@ public class LogicGiftSystem
 
     /// <summary>
     /// Asks the store for the gift. A paid gift is recorded as bought; a paid Revive also revives
-    /// the host and clears the revive prompt flag. Returns whether it was paid.
+    /// the host and clears the revive prompt flag; a paid Prop gives the four race items and the HUD
+    /// shows their new counts. Returns whether it was paid.
     /// </summary>
     public bool BuyGift(EGiftID gift)
     {
@@ -42,6 +45,14 @@ public class LogicGiftSystem
         {
             LogicGame.instance.pIsReLiveUI = false;
             LogicGame.instance.Relive();
+        }
+        else if (gift == EGiftID.Prop)
+        {
+            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_NO2_ITEM_ID, PROP_GIFT_ITEM_CNT);
+            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_MAFENGWO_ITEM_ID, PROP_GIFT_ITEM_CNT);
+            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_YINSHEN_ITEM_ID, PROP_GIFT_ITEM_CNT);
+            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_HUDUN_ITEM_ID, PROP_GIFT_ITEM_CNT);
+            UIPageSystem.instance.GetUIPage<UIPRaceMenu>().RefreshPropCnt();
         }
 
         return true;

@@ -48,8 +48,8 @@ public class UIPGift : UIPageCore
         else
         {
             mTxtTitle.pText = TextSystem.instance.pGameText.GetData("Gift." + gift1);
-            mTxtDesc.pText = string.Empty;
-            mTxtBuy.pText = string.Empty;
+            mTxtDesc.pText = TextSystem.instance.pGameText.GetData("Gift." + gift1 + ".Desc");
+            mTxtBuy.pText = TextSystem.instance.pGameText.GetData("Gift." + gift1 + ".Buy");
         }
     }
 

@@ -41,7 +41,7 @@ public class InRaceTests
 
     private static uint Count(uint itemId) { return PlayerArchiveMgr.instance.GetItemArchiveInfo(itemId).pCount; }
 
-    // Taps until none is left; one more opens the Prop gift and pauses; close unpauses.
+    // Taps until none is left; one more opens the Prop gift and pauses.
     private static void UseUpThenGift(string button, uint itemId)
     {
         while (Count(itemId) > 0)
@@ -54,14 +54,13 @@ public class InRaceTests
         GameHarness.Tap("UIPRaceMenu/" + button);
         Assert.True(Shown("UIPGift"));
         Assert.Equal("Race item pack", Text("UIPGift/TxtTitle"));
+        Assert.NotEmpty(Text("UIPGift/TxtDesc"));
+        Assert.NotEmpty(Text("UIPGift/BtnBuy/Text"));
         Assert.Equal(0f, Time.timeScale);
-        GameHarness.Tap("UIPGift/BtnClose");
-        Assert.False(Shown("UIPGift"));
-        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
-    public void N2OBoostsAndWithNoneLeftOpensPropGift()
+    public void N2OBoostsAndPaidPropGiftGivesThreeOfEachItem()
     {
         GameHarness.Reset();
         StartRace(1);
@@ -69,6 +68,21 @@ public class InRaceTests
         Assert.True(Host.mSpeedUp);
         Assert.True(Shown("UIPRaceMenu/UsePropTips"));
         UseUpThenGift("BtnN2O", PlayerArchiveMgr.RACE_NO2_ITEM_ID);
+        GameHarness.Tap("UIPGift/BtnBuy");
+        Assert.True(Shown("UIPGift"));
+        Assert.Equal(0u, Count(PlayerArchiveMgr.RACE_NO2_ITEM_ID));
+        StoreService.instance.SetPaidForTest(true);
+        GameHarness.Tap("UIPGift/BtnBuy");
+        Assert.False(Shown("UIPGift"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(LogicGiftSystem.instance.IsEverBuy(EGiftID.Prop));
+        Assert.Equal(3u, Count(PlayerArchiveMgr.RACE_NO2_ITEM_ID));
+        Assert.Equal("3", Text("UIPRaceMenu/BtnN2O/ItemCnt/Text"));
+        foreach (string button in new[] { "BtnYinshen", "BtnHudun", "BtnMafengwo" })
+        {
+            Assert.Equal("6", Text("UIPRaceMenu/" + button + "/ItemCnt/Text"));
+        }
+        Assert.Equal(6u, Count(PlayerArchiveMgr.RACE_HUDUN_ITEM_ID));
         Assert.Empty(GameHarness.mErrors);
     }
 
@@ -83,9 +97,15 @@ public class InRaceTests
         Assert.True(Host.mIsInvincible);
         GameHarness.Tap("UIPRaceMenu/BtnMafengwo");
         Assert.NotNull(GameObject.Find("FeiDan"));
-        UseUpThenGift("BtnYinshen", PlayerArchiveMgr.RACE_YINSHEN_ITEM_ID);
-        UseUpThenGift("BtnHudun", PlayerArchiveMgr.RACE_HUDUN_ITEM_ID);
-        UseUpThenGift("BtnMafengwo", PlayerArchiveMgr.RACE_MAFENGWO_ITEM_ID);
+        string[] buttons = { "BtnYinshen", "BtnHudun", "BtnMafengwo" };
+        uint[] items = { PlayerArchiveMgr.RACE_YINSHEN_ITEM_ID, PlayerArchiveMgr.RACE_HUDUN_ITEM_ID, PlayerArchiveMgr.RACE_MAFENGWO_ITEM_ID };
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            UseUpThenGift(buttons[i], items[i]);
+            GameHarness.Tap("UIPGift/BtnClose");
+            Assert.False(Shown("UIPGift"));
+            Assert.Equal(1f, Time.timeScale);
+        }
         Assert.Empty(GameHarness.mErrors);
     }
 
