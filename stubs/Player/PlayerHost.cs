@@ -2,7 +2,9 @@
 // 1/30 s step and takes typed touches from standard input, one command per line:
 //   wait SECONDS | tap PATH | hold PATH | release PATH | show | quit
 // PATH is "<page name>/<path below the page>", e.g. UIPRaceMenu/BtnN2O. The log goes to standard output.
+// The map scenes are not written, so it lays a flat ground strip under the race's checkpoints.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -14,6 +16,11 @@ public static class PlayerHost
 {
     private const int FramesPerSecond = 30;
     private const float FrameTime = 1f / FramesPerSecond;
+    // Wide enough for the AI's lanes; each strip is as much longer to close the gaps at the turns.
+    private const float GroundWidth = 40f;
+
+    // The first checkpoint of the race that the ground was laid for.
+    private static CheckPoint sGroundFor;
 
     public static int Main(string[] args)
     {
@@ -21,7 +28,7 @@ public static class PlayerHost
         Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         new GameObject("MainObj").AddComponent<MainObj>();
-        FrameLoop.Tick(FrameTime);
+        Tick();
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -54,7 +61,7 @@ public static class PlayerHost
                     Console.Out.WriteLine("error: unknown command '" + command + "'");
                     break;
             }
-            FrameLoop.Tick(FrameTime);
+            Tick();
         }
         // Unity writes PlayerPrefs to disk when the application quits.
         PlayerPrefs.Save();
@@ -70,7 +77,32 @@ public static class PlayerHost
             return;
         }
         int frames = (int)Math.Round(seconds * FramesPerSecond);
-        for (int i = 0; i < frames; i++) FrameLoop.Tick(FrameTime);
+        for (int i = 0; i < frames; i++) Tick();
+    }
+
+    // One frame; then, once a new race has read its checkpoints, the ground under them.
+    public static void Tick()
+    {
+        FrameLoop.Tick(FrameTime);
+        if (!LogicGame.isInstanceExist) return;
+        List<CheckPoint> cps = LogicGame.instance.mCheckPointList;
+        if (cps.Count == 0 || cps[0] == sGroundFor) return;
+        sGroundFor = cps[0];
+        // A scene object, so the next scene load clears it as it clears the scene's own.
+        Transform root = new GameObject("Ground").transform;
+        for (int i = 0; i < cps.Count; i++)
+        {
+            Vector3 from = cps[i].mPoint;
+            Vector3 to = cps[(i + 1) % cps.Count].mPoint;
+            GameObject strip = new GameObject("Ground001");
+            strip.layer = LayerMask.NameToLayer("ground");
+            strip.transform.SetParent(root, false);
+            strip.transform.position = (from + to) * 0.5f;
+            strip.transform.rotation = Quaternion.LookRotation(to - from);
+            BoxCollider box = strip.AddComponent<BoxCollider>();
+            box.center = new Vector3(0f, -0.5f, 0f);
+            box.size = new Vector3(GroundWidth, 1f, Vector3.Distance(from, to) + GroundWidth);
+        }
     }
 
     // The object at PATH: the first segment names an active page, the rest is a path below it.

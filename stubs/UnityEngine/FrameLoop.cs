@@ -49,6 +49,7 @@ namespace UnityEngine
                 {
                     Time.sInFixedUpdate = false;
                 }
+                Physics.StepTriggers();
             }
 
             foreach (MonoBehaviour mb in sBehaviours.ToArray())
@@ -117,7 +118,7 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        private static MethodInfo FindMessage(Type type, string name)
+        private static MethodInfo FindMessage(Type type, string name, Type[] args)
         {
             Dictionary<string, MethodInfo> table;
             if (!sMethods.TryGetValue(type, out table))
@@ -126,23 +127,25 @@ namespace UnityEngine
                 sMethods[type] = table;
             }
             MethodInfo method;
-            if (table.TryGetValue(name, out method)) return method;
+            string key = args.Length == 0 ? name : name + "(" + args[0].Name + ")";
+            if (table.TryGetValue(key, out method)) return method;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args, null);
                 if (method != null) break;
             }
-            table[name] = method;
+            table[key] = method;
             return method;
         }
 
-        internal static void CallMessage(MonoBehaviour mb, string name)
+        // A message with no argument, or with the other collider of a trigger message.
+        internal static void CallMessage(MonoBehaviour mb, string name, Collider other = null)
         {
-            MethodInfo method = FindMessage(mb.GetType(), name);
+            MethodInfo method = FindMessage(mb.GetType(), name, other == null ? Type.EmptyTypes : new Type[] { typeof(Collider) });
             if (method == null) return;
             try
             {
-                object result = method.Invoke(mb, null);
+                object result = method.Invoke(mb, other == null ? null : new object[] { other });
                 IEnumerator routine = result as IEnumerator;
                 if (routine != null && !mb.mDestroyed) mb.StartCoroutine(routine);
             }

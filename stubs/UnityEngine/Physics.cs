@@ -1,6 +1,8 @@
 // Stand-in for Unity's physics types: Rigidbody and colliders hold their values,
-// Physics.Raycast tests enabled colliders on the masked layers and returns the nearest hit.
-// No rigid body simulation and no collision/trigger callbacks (the physics engine is not rebuilt).
+// Physics.Raycast tests enabled colliders on the masked layers and returns the nearest hit, and each
+// physics step sends OnTriggerEnter/OnTriggerExit when a trigger's box and a collider under a
+// Rigidbody start or stop overlapping. No rigid body simulation and no collision callbacks (the
+// physics engine is not rebuilt).
 using System;
 using System.Collections.Generic;
 
@@ -77,6 +79,54 @@ namespace UnityEngine
         internal virtual Bounds LocalBox
         {
             get { return new Bounds(Vector3.zero, Vector3.zero); }
+        }
+
+        // The Rigidbody on the collider's object or a parent, or null.
+        internal Rigidbody Body
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    Rigidbody body = t.GetComponent<Rigidbody>();
+                    if (body != null) return body;
+                }
+                return null;
+            }
+        }
+
+        // Whether the world-space boxes around this collider's box and the other's overlap.
+        internal bool Overlaps(Collider other)
+        {
+            Vector3 lo1, hi1, lo2, hi2;
+            WorldBox(out lo1, out hi1);
+            other.WorldBox(out lo2, out hi2);
+            for (int axis = 0; axis < 3; axis++)
+            {
+                if (hi1[axis] < lo2[axis] || hi2[axis] < lo1[axis]) return false;
+            }
+            return true;
+        }
+
+        private void WorldBox(out Vector3 lo, out Vector3 hi)
+        {
+            Bounds box = LocalBox;
+            lo = Vector3.one * float.PositiveInfinity;
+            hi = Vector3.one * float.NegativeInfinity;
+            for (int corner = 0; corner < 8; corner++)
+            {
+                Vector3 local = box.min;
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    if ((corner & (1 << axis)) != 0) local[axis] = box.max[axis];
+                }
+                Vector3 world = transform.TransformPoint(local);
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    lo[axis] = Math.Min(lo[axis], world[axis]);
+                    hi[axis] = Math.Max(hi[axis], world[axis]);
+                }
+            }
         }
 
         // Ray against the collider's box in local space; distance and normal in world space.
@@ -190,6 +240,53 @@ namespace UnityEngine
 
     public static class Physics
     {
+        // Pairs (trigger, collider under a Rigidbody) whose boxes overlapped at the last physics step.
+        private static List<KeyValuePair<Collider, Collider>> sTouching = new List<KeyValuePair<Collider, Collider>>();
+
+        // Called by the frame loop after each FixedUpdate step.
+        internal static void StepTriggers()
+        {
+            List<Collider> triggers = new List<Collider>();
+            List<Collider> bodies = new List<Collider>();
+            foreach (GameObject go in GameObject.sSceneObjects)
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.mComponents)
+                {
+                    Collider col = c as Collider;
+                    if (col == null || !col.enabled || col.mDestroyed) continue;
+                    if (col.isTrigger) triggers.Add(col);
+                    if (col.Body != null) bodies.Add(col);
+                }
+            }
+            List<KeyValuePair<Collider, Collider>> touching = new List<KeyValuePair<Collider, Collider>>();
+            foreach (Collider trigger in triggers)
+            {
+                foreach (Collider body in bodies)
+                {
+                    if (body != trigger && trigger.Overlaps(body)) touching.Add(new KeyValuePair<Collider, Collider>(trigger, body));
+                }
+            }
+            foreach (KeyValuePair<Collider, Collider> pair in touching)
+            {
+                if (!sTouching.Contains(pair)) SendTrigger("OnTriggerEnter", pair.Key, pair.Value);
+            }
+            foreach (KeyValuePair<Collider, Collider> pair in sTouching)
+            {
+                if (!touching.Contains(pair) && !pair.Key.mDestroyed && !pair.Value.mDestroyed) SendTrigger("OnTriggerExit", pair.Key, pair.Value);
+            }
+            sTouching = touching;
+        }
+
+        // To the scripts of the Rigidbody's object with the trigger, and of the trigger's object with the other.
+        private static void SendTrigger(string message, Collider trigger, Collider other)
+        {
+            Rigidbody body = other.Body;
+            if (body == null) return;
+            foreach (MonoBehaviour mb in body.gameObject.GetComponents<MonoBehaviour>()) FrameLoop.CallMessage(mb, message, trigger);
+            foreach (MonoBehaviour mb in trigger.gameObject.GetComponents<MonoBehaviour>()) FrameLoop.CallMessage(mb, message, other);
+        }
+
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();

@@ -101,7 +101,7 @@ public static class GameHarness
         int frames = (int)Math.Round(seconds / FRAME_TIME);
         for (int i = 0; i < frames; i++)
         {
-            FrameLoop.Tick(FRAME_TIME);
+            PlayerHost.Tick();
         }
     }
 
@@ -116,7 +116,7 @@ public static class GameHarness
             {
                 return;
             }
-            FrameLoop.Tick(FRAME_TIME);
+            PlayerHost.Tick();
         }
         Assert.True(condition(), "condition not reached in " + maxSeconds + " s");
     }
@@ -128,6 +128,6 @@ public static class GameHarness
     {
         Assert.NotNull(PlayerHost.FindTarget(path));
         PlayerHost.Pointer(path, true, true);
-        FrameLoop.Tick(FRAME_TIME);
+        PlayerHost.Tick();
     }
 }

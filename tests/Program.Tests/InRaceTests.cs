@@ -1,4 +1,3 @@
-using System.Reflection;
 using UGUI;
 using UI;
 using UnityEngine;
@@ -18,15 +17,13 @@ public class InRaceTests
         }, 20f);
     }
 
-    // No trigger callbacks in the stand-in: call it as Unity would.
-    private static Collider EnterPropBox(NPC car)
+    // Lays a pickup from its prefab on the racer's line, as LogicGame lays them, for it to drive through.
+    private static GameObject LayAhead(NPC car, string prefab, string tag, float ahead, float up)
     {
-        GameObject box = new GameObject("PropBox");
-        box.tag = "PropBox";
-        Collider boxCollider = box.AddComponent<BoxCollider>();
-        typeof(CarBehaviour).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(car.mMainGO.GetComponent<CarBehaviour>(), new object[] { boxCollider });
-        return boxCollider;
+        GameObject pickup = GameObject.Instantiate(Resources.Load(prefab)) as GameObject;
+        pickup.tag = tag;
+        pickup.transform.position = car.mRigidbodyTransform.position + car.mRigidbodyTransform.forward * ahead + Vector3.up * up;
+        return pickup;
     }
 
     private static NPC Host { get { return LogicGame.instance.pPlayerHost; } }
@@ -125,11 +122,34 @@ public class InRaceTests
     }
 
     [Fact]
-    public void PropBoxItemIsUsedFromPropButton()
+    public void HostLeftToDriveCompletesALap()
     {
         GameHarness.Reset();
         StartRace(1);
-        GameObject box = EnterPropBox(Host).gameObject;
+        GameHarness.RunUntil(() => Text("UIPRaceMenu/TxtLap") == "1   2", 5f);
+        int cp = Host.pCurCPId;
+        GameHarness.Run(2);
+        Assert.True(Host.pCurCPId > cp);
+        Assert.NotEqual("0", Text("UIPRaceMenu/ImgSpeedBg/TxtSpeed"));
+        GameHarness.RunUntil(() => Text("UIPRaceMenu/TxtLap") == "2   2", 60f);
+        Assert.False(LogicGame.instance.mRaceOver);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void HostDrivesThroughCoinAndPropBoxAndUsesTheItem()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameHarness.Run(1);
+        GameObject coin = LayAhead(Host, "Effect/SceneObject/Coin/Coin", "Coin", 10f, 0.5f);
+        GameHarness.RunUntil(() => !coin.activeSelf, 2f);
+        Assert.Equal(100u, LogicGame.instance.pCoin);
+        Assert.Equal("100", Text("UIPRaceMenu/ImgCoinBg/TxtCoin"));
+
+        // Laid where the host is, before a rival drives through it.
+        GameObject box = LayAhead(Host, "Effect/PropBox", "PropBox", 0f, 2.5f);
+        GameHarness.Run(GameHarness.FRAME_TIME);
         Assert.False(box.activeSelf);
         Assert.NotEqual(EPropBoxItem.None, Host.pCurPropItem);
         Assert.True(Shown("UIPRaceMenu/PropBtn/prop"));
@@ -146,13 +166,16 @@ public class InRaceTests
     {
         GameHarness.Reset();
         StartRace(1);
+        GameHarness.Run(1);
         NPC ai = LogicGame.instance.mPlayersList.Find(p => p.pIsAi);
-        // Seed so the box gives HuDun (2): the AI uses it at once.
+        Assert.False(ai.mIsInvincible);
+        // Laid where the AI is, so the next physics step picks it; seeded so the box gives HuDun (2),
+        // which the AI uses at once.
+        GameObject box = LayAhead(ai, "Effect/PropBox", "PropBox", 0f, 2.5f);
         int seed = 0;
         while (new System.Random(seed).Next(1, 4) != 2) seed++;
         Random.InitState(seed);
-        Assert.False(ai.mIsInvincible);
-        GameObject box = EnterPropBox(ai).gameObject;
+        GameHarness.Run(GameHarness.FRAME_TIME);
         Assert.False(box.activeSelf);
         Assert.True(ai.mIsInvincible);
         Assert.Equal(EPropBoxItem.None, ai.pCurPropItem);
