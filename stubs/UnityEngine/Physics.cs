@@ -47,6 +47,15 @@ namespace UnityEngine
         public Vector3 size { get { return mExtents * 2f; } set { mExtents = value * 0.5f; } }
         public Vector3 min { get { return mCenter - mExtents; } }
         public Vector3 max { get { return mCenter + mExtents; } }
+
+        internal bool Intersects(Bounds other)
+        {
+            for (int axis = 0; axis < 3; axis++)
+            {
+                if (max[axis] < other.min[axis] || other.max[axis] < min[axis]) return false;
+            }
+            return true;
+        }
     }
 
     public class PhysicMaterial : Object
@@ -95,37 +104,29 @@ namespace UnityEngine
             }
         }
 
-        // Whether the world-space boxes around this collider's box and the other's overlap.
-        internal bool Overlaps(Collider other)
+        // The world-space box around the collider's box.
+        internal Bounds WorldBounds
         {
-            Vector3 lo1, hi1, lo2, hi2;
-            WorldBox(out lo1, out hi1);
-            other.WorldBox(out lo2, out hi2);
-            for (int axis = 0; axis < 3; axis++)
+            get
             {
-                if (hi1[axis] < lo2[axis] || hi2[axis] < lo1[axis]) return false;
-            }
-            return true;
-        }
-
-        private void WorldBox(out Vector3 lo, out Vector3 hi)
-        {
-            Bounds box = LocalBox;
-            lo = Vector3.one * float.PositiveInfinity;
-            hi = Vector3.one * float.NegativeInfinity;
-            for (int corner = 0; corner < 8; corner++)
-            {
-                Vector3 local = box.min;
-                for (int axis = 0; axis < 3; axis++)
+                Bounds box = LocalBox;
+                Vector3 lo = Vector3.one * float.PositiveInfinity;
+                Vector3 hi = Vector3.one * float.NegativeInfinity;
+                for (int corner = 0; corner < 8; corner++)
                 {
-                    if ((corner & (1 << axis)) != 0) local[axis] = box.max[axis];
+                    Vector3 local = box.min;
+                    for (int axis = 0; axis < 3; axis++)
+                    {
+                        if ((corner & (1 << axis)) != 0) local[axis] = box.max[axis];
+                    }
+                    Vector3 world = transform.TransformPoint(local);
+                    for (int axis = 0; axis < 3; axis++)
+                    {
+                        lo[axis] = Math.Min(lo[axis], world[axis]);
+                        hi[axis] = Math.Max(hi[axis], world[axis]);
+                    }
                 }
-                Vector3 world = transform.TransformPoint(local);
-                for (int axis = 0; axis < 3; axis++)
-                {
-                    lo[axis] = Math.Min(lo[axis], world[axis]);
-                    hi[axis] = Math.Max(hi[axis], world[axis]);
-                }
+                return new Bounds((lo + hi) * 0.5f, hi - lo);
             }
         }
 
@@ -246,8 +247,9 @@ namespace UnityEngine
         // Called by the frame loop after each FixedUpdate step.
         internal static void StepTriggers()
         {
-            List<Collider> triggers = new List<Collider>();
-            List<Collider> bodies = new List<Collider>();
+            // Each collider with its world box, worked out once a step.
+            List<KeyValuePair<Collider, Bounds>> triggers = new List<KeyValuePair<Collider, Bounds>>();
+            List<KeyValuePair<Collider, Bounds>> bodies = new List<KeyValuePair<Collider, Bounds>>();
             foreach (GameObject go in GameObject.sSceneObjects)
             {
                 if (!go.activeInHierarchy) continue;
@@ -255,16 +257,19 @@ namespace UnityEngine
                 {
                     Collider col = c as Collider;
                     if (col == null || !col.enabled || col.mDestroyed) continue;
-                    if (col.isTrigger) triggers.Add(col);
-                    if (col.Body != null) bodies.Add(col);
+                    bool isBody = col.Body != null;
+                    if (!col.isTrigger && !isBody) continue;
+                    KeyValuePair<Collider, Bounds> entry = new KeyValuePair<Collider, Bounds>(col, col.WorldBounds);
+                    if (col.isTrigger) triggers.Add(entry);
+                    if (isBody) bodies.Add(entry);
                 }
             }
             List<KeyValuePair<Collider, Collider>> touching = new List<KeyValuePair<Collider, Collider>>();
-            foreach (Collider trigger in triggers)
+            foreach (KeyValuePair<Collider, Bounds> trigger in triggers)
             {
-                foreach (Collider body in bodies)
+                foreach (KeyValuePair<Collider, Bounds> body in bodies)
                 {
-                    if (body != trigger && trigger.Overlaps(body)) touching.Add(new KeyValuePair<Collider, Collider>(trigger, body));
+                    if (body.Key != trigger.Key && trigger.Value.Intersects(body.Value)) touching.Add(new KeyValuePair<Collider, Collider>(trigger.Key, body.Key));
                 }
             }
             foreach (KeyValuePair<Collider, Collider> pair in touching)
