@@ -11,8 +11,6 @@ public class LogicGiftSystem
     public static LogicGiftSystem instance { get { if (mInstance == null) mInstance = new LogicGiftSystem(); return mInstance; } }
 
     private const string EVER_BUY_KEY = "GiftEverBuy_";
-    // A Prop gift gives each race item as many as a new player starts with.
-    private const int PROP_GIFT_ITEM_CNT = 3;
 
     public void ShowGiftPage(EGiftID gift1, EGiftID gift2)
     {
@@ -48,10 +46,11 @@ public class LogicGiftSystem
         }
         else if (gift == EGiftID.Prop)
         {
-            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_NO2_ITEM_ID, PROP_GIFT_ITEM_CNT);
-            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_MAFENGWO_ITEM_ID, PROP_GIFT_ITEM_CNT);
-            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_YINSHEN_ITEM_ID, PROP_GIFT_ITEM_CNT);
-            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_HUDUN_ITEM_ID, PROP_GIFT_ITEM_CNT);
+            // Each race item, as many as a new player starts with.
+            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_NO2_ITEM_ID, (int)PlayerArchiveMgr.NEW_PLAYER_RACE_ITEM);
+            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_MAFENGWO_ITEM_ID, (int)PlayerArchiveMgr.NEW_PLAYER_RACE_ITEM);
+            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_YINSHEN_ITEM_ID, (int)PlayerArchiveMgr.NEW_PLAYER_RACE_ITEM);
+            PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_HUDUN_ITEM_ID, (int)PlayerArchiveMgr.NEW_PLAYER_RACE_ITEM);
             UIPageSystem.instance.GetUIPage<UIPRaceMenu>().RefreshPropCnt();
         }
 

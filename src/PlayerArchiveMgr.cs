@@ -41,7 +41,7 @@ public class PlayerArchiveMgr
     private const uint NEW_PLAYER_PET_ID = 40001;
     private const uint NEW_PLAYER_COIN = 2000;
     private const uint NEW_PLAYER_DIAMOND = 20;
-    private const uint NEW_PLAYER_RACE_ITEM = 3;
+    public const uint NEW_PLAYER_RACE_ITEM = 3;
     private const uint MAX_ENDLESS_CNT = 5;
 
     private const string KEY = "Archive.";
