@@ -163,12 +163,22 @@ public class ConfigAndStartTests
     }
 
     [Fact]
-    public void TimeTrialPastTheDeadlineIsLost()
+    public void TimeTrialIsWonInTimeAndLostPastTheDeadline()
     {
+        // A returning player's host, left to drive, finishes two laps before the 2:00 deadline.
         GameHarness.Reset();
         PlayerArchiveMgr.instance.pPlayerArchiveInfo.pIsFirstInGame = false;
         GameHarness.StartMission(4);
         CloseTipAndStart();
+        GameHarness.RunUntil(() => LogicGame.instance.mRaceOver, 119f);
+        Assert.Equal(TextSystem.instance.pGameText.GetData("Mission.Xianshi.Desc"), LogicGame.instance.mFinishGameTips);
+
+        // A host too slow to reach the line loses when the clock runs out.
+        GameHarness.Reset();
+        PlayerArchiveMgr.instance.pPlayerArchiveInfo.pIsFirstInGame = false;
+        GameHarness.StartMission(4);
+        CloseTipAndStart();
+        LogicGame.instance.pPlayerHost.mMaxSpeed = 10f;
 
         GameHarness.Run(119);
         Assert.False(LogicGame.instance.mRaceOver);

@@ -32,9 +32,11 @@ public class RaceEndTests
         GameHarness.RunUntil(() => LogicGame.instance.mStartRace, 10f);
     }
 
-    // Runs mission 4 past its deadline until the finish page and the page after it show.
+    // Runs mission 4 with a host too slow to finish, past its deadline, until the finish page
+    // and the page after it show.
     static void LoseTimedMission()
     {
+        LogicGame.instance.pPlayerHost.mMaxSpeed = 10f;
         GameHarness.RunUntil(() => LogicGame.instance.mRaceOver, 130f);
         GameHarness.RunUntil(() => Visible<UIPFinishMission>(), 5f);
         GameHarness.Run(1.5f);
@@ -77,6 +79,7 @@ public class RaceEndTests
     {
         Begin(4);
         uint coin = Coin();
+        LogicGame.instance.pPlayerHost.mMaxSpeed = 10f;
         GameHarness.RunUntil(() => Visible<UIPFinishTip>(), 130f);
         Assert.True(Shown("UIPFinishTip/ImgLose"));
         Assert.False(Shown("UIPFinishTip/ImgWin"));
