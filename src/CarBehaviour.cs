@@ -62,8 +62,11 @@ public class CarBehaviour : MonoBehaviour
 
     void OnCollisionStay(Collision collision)
     {
-        // Unlike OnCollisionEnter there is no null check on mCar here, so a collision before pCar
-        // is set throws.
+        // As in OnCollisionEnter, nothing is routed before pCar is set.
+        if (null == this.mCar)
+        {
+            return;
+        }
         if (collision.collider.name == "Hulan")
         {
             this.mCar.NotifyCollisionHulan(collision, false);

@@ -98,8 +98,9 @@ public class MafengwoBehaviour : MonoBehaviour
         Vector3 vec2 = linePoint2 - linePoint1; // 线端点1到端点2的矢量
         Vector3 vecProj = Vector3.Project(vec1, vec2); // 矢量vec1在矢量vec2的投影
         // Perpendicular distance, from the Pythagorean relation between the full vector and its
-        // projection.
-        float dist = (float)Mathf.Sqrt(Mathf.Pow(Vector3.Magnitude(vec1), 2) - Mathf.Pow(Vector3.Magnitude(vecProj), 2)); // 点到垂点的距离的平方=|vec1|^2-|vecProj|^2
+        // projection. On the line rounding can make the difference slightly negative, so it is
+        // taken as at least 0.
+        float dist = (float)Mathf.Sqrt(Mathf.Max(0f, Mathf.Pow(Vector3.Magnitude(vec1), 2) - Mathf.Pow(Vector3.Magnitude(vecProj), 2))); // 点到垂点的距离的平方=|vec1|^2-|vecProj|^2
         return dist;
     }
 

@@ -587,9 +587,9 @@ public class NPC
 
   public void CheckIfReLive()
   {
-    // Only a negative HP starts death; exactly 0 does not. The player gets two revive offers, and
-    // after that the race or endless run ends.
-    if (pIsHost && pHp < 0)
+    // HP at or below 0 starts death once: the stopped engine marks a death already handled. The
+    // player gets two revive offers, and after that the race or endless run ends.
+    if (pIsHost && pHp <= 0 && !mStopRace)
     {
       pHp = 0;
       StopEngineNow();
@@ -974,13 +974,14 @@ public class NPC
       float pickHight = PickGroundHight(mRigidbodyTransform.position + mMoveDelta);
       if (pickHight > 0)
       {
-        mMoveDelta.y -= mGravitySpeed * deltaTime;
+        float gravityStep = mGravitySpeed * deltaTime;
+        mMoveDelta.y -= gravityStep;
         mGravitySpeed += StaticDef.GravitySpeedMul * deltaTime;
         // Once the gravity step for this frame would pass the gap, the racer is snapped exactly
         // onto the ground and the fall speed restarts from zero.
         if (mGravitySpeed * deltaTime > pickHight)
         {
-          mMoveDelta.y -= pickHight;
+          mMoveDelta.y -= pickHight - gravityStep;
           mGravitySpeed = 0;
         }
       }
@@ -1929,11 +1930,11 @@ public class NPC
       mSmallSpeedUpTimePass = 0;
       mSmallSpeedUp = false;
       mXJSEffect.SetActive(false);
+      // The pet multiplier and time are put back to the defaults when the boost ends, so a later
+      // small boost starts from 1.0 and 1 s unless a trigger sets them again.
+      addSmallSpeedUpMul_pet = 1.0f;
+      addSmallSpeedUpDecreaseTime = 1f;
     }
-    // The pet multiplier and time are put back to the defaults after every call, so a later small
-    // boost starts from 1.0 and 1 s unless a trigger sets them again.
-    addSmallSpeedUpMul_pet = 1.0f;
-    addSmallSpeedUpDecreaseTime = 1f;
   }
   #endregion
 

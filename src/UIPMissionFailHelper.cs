@@ -52,16 +52,17 @@ public class UIPMissionFailHelper : UIPageCore
 
 
     /// <summary>
-    /// All four buttons share this handler and are told apart by comparing the clicked GameObject.
+    /// All four buttons share this handler and are told apart by comparing the clicked GameObject;
+    /// a button absent from the prefab is skipped.
     /// </summary>
     protected void UIPointerClick(PointerEventData eventData, GameObject go)
     {
-        if (mBtn_back.pGameObject == go)
+        if (mBtn_back != null && mBtn_back.pGameObject == go)
         {
             AnimationHide();
         }
 
-        if (mBtn1.pGameObject == go)
+        if (mBtn1 != null && mBtn1.pGameObject == go)
         {
             LogicGame.instance.mUIPage.Hide();
             Hide();
@@ -77,7 +78,7 @@ public class UIPMissionFailHelper : UIPageCore
             UIPageSystem.instance.pBlockOP.Begin(1.0f, OnBlockOPFinishToGunChoose);
         }
 
-        if (mBtn2.pGameObject == go)
+        if (mBtn2 != null && mBtn2.pGameObject == go)
         {
             LogicGame.instance.mUIPage.Hide();
             Hide();
@@ -90,7 +91,7 @@ public class UIPMissionFailHelper : UIPageCore
             UIPageSystem.instance.pBlockOP.Begin(1.0f, OnBlockOPFinishToCharacterChoose);
         }
 
-        if (mBtn3.pGameObject == go)
+        if (mBtn3 != null && mBtn3.pGameObject == go)
         {
             // Skills stay locked until the nearest mission id reaches 11; below that only a tip is
             // shown and nothing closes.

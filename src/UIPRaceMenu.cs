@@ -584,7 +584,7 @@ public class UIPRaceMenu : UIPageCore {
     {
 
         mEHpTip = GetChildCtrl<UIControl>("HpTips_BG/" + "EnemyHpTips" + rank);
-        if (mEnemyNPC == null || mEnemyNPC.pCharacterGo || !LogicGame.instance.mStartRace)
+        if (mEnemyNPC == null || !mEnemyNPC.pCharacterGo || !LogicGame.instance.mStartRace)
         {
             mEHpTip.Hide();
         }
@@ -979,7 +979,7 @@ public class UIPRaceMenu : UIPageCore {
         else
         {
             mEndlessScoreCtrl.Hide();
-            mTimeUnit.Hide();
+            mTimeUnit.Show();
         }
         RefreshPropCnt();
         if (LogicGame.instance.pRaceMode == ERaceMode.DuiKangSaiMode)

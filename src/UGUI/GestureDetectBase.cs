@@ -140,8 +140,17 @@ namespace UGUI
 			}
 		}
 		
+		/// <summary>
+		/// While locked, every element is queued for removal in EndLock, as Remove does.
+		/// </summary>
 		public void Clear()
 		{
+			if (mLockList)
+			{
+				mAddList.Clear();
+				mDeleteList.AddRange(mList);
+				return;
+			}
 			mList.Clear();
 			mAddList.Clear();
 			mDeleteList.Clear();

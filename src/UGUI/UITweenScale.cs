@@ -27,14 +27,14 @@ namespace UGUI
 		/// 忽略的轴
 		public EIgnore ignore;
 
-		RectTransform mRect;
+		Transform mRect;
 
 		public Transform cachedTransform
 		{
 			get {
 				if (mRect == null)
 				{
-					mRect = GetComponent<RectTransform>();
+					mRect = GetComponent<Transform>();
 				}
 				return mRect;
 			}

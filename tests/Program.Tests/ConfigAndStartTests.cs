@@ -92,6 +92,7 @@ public class ConfigAndStartTests
         GameHarness.Boot();
         Assert.Equal("Map1", Application.loadedLevelName);
         Assert.Equal("Speed Race", Text("UIPRaceMenu/TimeUnit/TxtRaceMode"));
+        Assert.True(PlayerHost.FindTarget("UIPRaceMenu/TimeUnit").activeInHierarchy);
         Assert.Equal("0   2", Text("UIPRaceMenu/TxtLap"));
 
         GameHarness.RunUntil(() => Visible("UIPMissionTip"), 6f);

@@ -36,6 +36,13 @@ public class InRaceTests
         return go != null && go.activeInHierarchy;
     }
 
+    private static int Rank(NPC racer)
+    {
+        int rank, total;
+        LogicGame.instance.CalculateRanking(out rank, out total, racer);
+        return rank;
+    }
+
     private static uint Count(uint itemId) { return PlayerArchiveMgr.instance.GetItemArchiveInfo(itemId).pCount; }
 
     // Taps until none is left; one more opens the Prop gift and pauses.
@@ -111,10 +118,15 @@ public class InRaceTests
     {
         GameHarness.Reset();
         StartRace(1);
-        GameHarness.Tap("UIPRaceMenu/BtnMafengwo");
+        PlayerHost.Pointer("UIPRaceMenu/BtnMafengwo", true, true);
         MafengwoBehaviour nest = GameObject.Find("FeiDan").GetComponent<MafengwoBehaviour>();
         int startCP = nest.mCurCPId;
+        // Before its first frame the nest is moved halfway along the line between its first two
+        // checkpoints, where its offset's square rounds to slightly below 0.
+        Assert.Equal(115, startCP);
+        nest.transform.position = Vector3.Lerp(LogicGame.instance.mCheckPointList[115].GetPoint(), LogicGame.instance.mCheckPointList[116].GetPoint(), 0.5f);
         GameHarness.Run(2);
+        Assert.False(float.IsNaN(nest.transform.position.x));
         Assert.NotEqual(startCP, nest.mCurCPId);
         GameHarness.Run(5);
         Assert.Null(GameObject.Find("FeiDan"));
@@ -287,6 +299,44 @@ public class InRaceTests
         GameHarness.Run(0.4f);
         Assert.True(Host.mIsLoseControl);
         Assert.Equal(Host.pMaxHp - 25, Host.pHp);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void PetSmallBoostEndsAfterItsShortWindow()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        // As NPC.OnEndDrift sets them for pet 40006: a 0.3 s boost.
+        Host.addSmallSpeedUpMul_pet = 1.2f;
+        Host.addSmallSpeedUpDecreaseTime = 0.3f;
+        Host.TriggerSmallSpeedUp();
+        GameHarness.Run(0.25f);
+        Assert.True(Host.mSmallSpeedUp);
+        GameHarness.Run(0.1f);
+        Assert.False(Host.mSmallSpeedUp);
+        Assert.Equal(1f, Host.addSmallSpeedUpDecreaseTime);
+        Assert.Empty(GameHarness.mErrors);
+    }
+
+    [Fact]
+    public void HurtRivalAheadShowsItsHpBarUntilItsCharacterIsGone()
+    {
+        GameHarness.Reset();
+        StartRace(1);
+        GameHarness.Run(1);
+        // A rival ahead of the host: a lower ranking number.
+        NPC rival = LogicGame.instance.mPlayersList.Find(p => p.pIsAi && p.pAI_id != 0 && Rank(p) < Rank(Host));
+        string bar = "UIPRaceMenu/HpTips_BG/EnemyHpTips" + rival.pAI_id;
+        rival.Onhurt(30);
+        GameHarness.Run(GameHarness.FRAME_TIME);
+        Assert.True(Shown(bar));
+        Assert.Equal((float)rival.pHp, PlayerHost.FindTarget(bar + "/hp").GetComponent<UISlider>().pValue);
+        LogicGame.instance.mUIPage.HideEnemyHpTips(rival.pAI_id, rival);
+        Assert.True(Shown(bar));
+        rival.pCharacterGo = null;
+        LogicGame.instance.mUIPage.HideEnemyHpTips(rival.pAI_id, rival);
+        Assert.False(Shown(bar));
         Assert.Empty(GameHarness.mErrors);
     }
 
