@@ -3,6 +3,7 @@ using System.Linq;
 using UGUI;
 using UnityEngine;
 using Xunit;
+using static GameHarness;
 
 /// <summary>
 /// The XML config reader, and the start of a race: boot, a state change through the blank scene,
@@ -10,11 +11,6 @@ using Xunit;
 /// </summary>
 public class ConfigAndStartTests
 {
-    private static string Text(string path)
-    {
-        return PlayerHost.FindTarget(path).GetComponent<UIText>().pText;
-    }
-
     private static bool Visible(string page)
     {
         return PlayerHost.FindTarget(page) != null;
@@ -92,7 +88,7 @@ public class ConfigAndStartTests
         GameHarness.Boot();
         Assert.Equal("Map1", Application.loadedLevelName);
         Assert.Equal("Speed Race", Text("UIPRaceMenu/TimeUnit/TxtRaceMode"));
-        Assert.True(PlayerHost.FindTarget("UIPRaceMenu/TimeUnit").activeInHierarchy);
+        Assert.True(Shown("UIPRaceMenu/TimeUnit"));
         Assert.Equal("0   2", Text("UIPRaceMenu/TxtLap"));
 
         GameHarness.RunUntil(() => Visible("UIPMissionTip"), 6f);

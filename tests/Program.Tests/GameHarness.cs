@@ -122,6 +122,20 @@ public static class GameHarness
     }
 
     /// <summary>
+    /// Whether the control at "Page/child/path" exists and is active.
+    /// </summary>
+    public static bool Shown(string path)
+    {
+        GameObject go = PlayerHost.FindTarget(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    public static string Text(string path)
+    {
+        return PlayerHost.FindTarget(path).GetComponent<UGUI.UIText>().pText;
+    }
+
+    /// <summary>
     /// Pointer down, up and click on the control at "Page/child/path", as the player's tap.
     /// </summary>
     public static void Tap(string path)

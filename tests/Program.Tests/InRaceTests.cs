@@ -2,6 +2,7 @@ using UGUI;
 using UI;
 using UnityEngine;
 using Xunit;
+using static GameHarness;
 
 // Issue 4: the jobs of a running race, played through the HUD and the pages.
 public class InRaceTests
@@ -27,14 +28,6 @@ public class InRaceTests
     }
 
     private static NPC Host { get { return LogicGame.instance.pPlayerHost; } }
-
-    private static string Text(string path) { return PlayerHost.FindTarget(path).GetComponent<UIText>().pText; }
-
-    private static bool Shown(string path)
-    {
-        GameObject go = PlayerHost.FindTarget(path);
-        return go != null && go.activeInHierarchy;
-    }
 
     private static int Rank(NPC racer)
     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UI;
 using UnityEngine;
 using Xunit;
+using static GameHarness;
 
 // The end of a race: lose and win pages, awards, unlocks, gun trial, fail helper, endless payout.
 public class RaceEndTests
@@ -46,17 +47,6 @@ public class RaceEndTests
     {
         T page = UIPageSystem.instance.GetUIPage<T>();
         return page != null && page.pVisible;
-    }
-
-    static bool Shown(string path)
-    {
-        GameObject go = PlayerHost.FindTarget(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    static string Text(string path)
-    {
-        return PlayerHost.FindTarget(path).GetComponent<UGUI.UIText>().pText;
     }
 
     static MissionArchiveInfo Mission(uint id)
