@@ -1736,7 +1736,7 @@ public class NPC
                 if (this.mCurLap > 1)
                 {
                   LogicGame.instance.mUIPage.RefreshLapTimeUI(LogicGame.instance.pTimeEscape);
-                  if(LogicGame.instance.pCurMissionInfo.pMissionCfg.pRealRaceMode != ERaceMode.TaoTaiSaiMode)
+                  if(LogicGame.instance.pCurMissionInfo.pMissionCfg.pRealRaceMode != ERaceMode.TaoTaiSaiMode && this.mCurLap == LogicGame.instance.pTotalLap)
                   {
                     var prmenu = UIPageSystem.instance.GetUIPage<UIPRaceMenu>();
                     if (null != prmenu)

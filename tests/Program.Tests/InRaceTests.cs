@@ -130,13 +130,17 @@ public class InRaceTests
     public void HostLeftToDriveCompletesALap()
     {
         GameHarness.Reset();
-        StartRace(1);
-        GameHarness.RunUntil(() => Text("UIPRaceMenu/TxtLap") == "1   2", 5f);
+        // A three-lap race: the last-lap banner waits for the third lap.
+        StartRace(10);
+        GameHarness.RunUntil(() => Text("UIPRaceMenu/TxtLap") == "1   3", 5f);
         int cp = Host.pCurCPId;
         GameHarness.Run(2);
         Assert.True(Host.pCurCPId > cp);
         Assert.NotEqual("0", Text("UIPRaceMenu/ImgSpeedBg/TxtSpeed"));
-        GameHarness.RunUntil(() => Text("UIPRaceMenu/TxtLap") == "2   2", 60f);
+        GameHarness.RunUntil(() => Text("UIPRaceMenu/TxtLap") == "2   3", 60f);
+        Assert.False(Shown("UIPRaceMenu/ImgLastRound"));
+        GameHarness.RunUntil(() => Text("UIPRaceMenu/TxtLap") == "3   3", 60f);
+        Assert.True(Shown("UIPRaceMenu/ImgLastRound"));
         Assert.False(LogicGame.instance.mRaceOver);
         Assert.Empty(GameHarness.mErrors);
     }
