@@ -6,7 +6,7 @@ using UGUI;
 /// UIEventListener用来监听UI事件(增加静态方法Get(GameObject go))
 /// </summary>
 public class EventTriggerListener : EventTrigger, IEventSystemHandler
-	, IChildIPointerEnterHandler, IChildPointerExitHandler
+	, IChildPointerEnterHandler, IChildPointerExitHandler
 	, IChildPointerDownHandler, IChildPointerUpHandler
 	, IChildPointerClickHandler
 	, IChildBeginDragHandler, IChildInitializePotentialDragHandler

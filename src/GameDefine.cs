@@ -34,5 +34,5 @@ public enum EPropBoxItem
     None = 0,
     DanQi = 1,
     HuDun = 2,
-    MaFendWo = 3,
+    MaFengWo = 3,
 }

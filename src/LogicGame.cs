@@ -385,7 +385,7 @@ public class LogicGame : ISysMsgDlg {
         return true;
     }
 
-    public void UpdateBaseDamage(ItemArchiveInfo cracftData, ItemInfo cracftInfo)
+    public void UpdateBaseDamage(ItemArchiveInfo craftData, ItemInfo craftInfo)
     {
     }
 
@@ -411,7 +411,7 @@ public class LogicGame : ISysMsgDlg {
 		LogicTask.instance.CheckAndFinishTask(EDailyTaskType.KillCount, (uint)mKilledEnemyCnt, savePlayerPrefs);
 	}
 
-	private void GameCheckAchievementask(bool savePlayerPrefs = true)
+	private void GameCheckAchievementTask(bool savePlayerPrefs = true)
 	{
 		LogicAchievement.instance.CheckAndFinishAchievement(EAchievementType.PickUpCoin, mCoin, savePlayerPrefs);
 		LogicAchievement.instance.CheckAndFinishAchievement(EAchievementType.WinCnt, 1, savePlayerPrefs);
@@ -598,7 +598,7 @@ public class LogicGame : ISysMsgDlg {
     /// level 3 gives 10 × 1.21 = 12.1. A trial gun uses exponent 9, the level-10 value. Owned data,
     /// when present, overwrites it.
     /// </summary>
-    public void GetCarBaseParam(ItemArchiveInfo cracftData, ItemInfo cracftInfo)
+    public void GetCarBaseParam(ItemArchiveInfo craftData, ItemInfo craftInfo)
     {
 
         mCarBaseParam = new CarBaseParam();
@@ -611,21 +611,21 @@ public class LogicGame : ISysMsgDlg {
         mCarBaseParam.pBaseDrift_2 = 0;
         if (pIfProbationGun)
         {
-            mCarBaseParam.pBaseSpeed = cracftInfo.pGunCfg.pR_SpeedParam_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_SpeedParam_Inc, 9);
-            mCarBaseParam.pBaseNo2 = cracftInfo.pGunCfg.pR_No2Param_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_No2Param_Inc, 9);
-            mCarBaseParam.pBaseAcc = cracftInfo.pGunCfg.pR_AccParam_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_AccParam_Inc, 9);
-            mCarBaseParam.pBaseDrift_1 = cracftInfo.pGunCfg.pR_DriftParam_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_DriftParam_Inc, 9);
-            mCarBaseParam.pBaseDrift_2 = cracftInfo.pGunCfg.pR_DriftParam_2_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_DriftParam_2_Inc, 9);
+            mCarBaseParam.pBaseSpeed = craftInfo.pGunCfg.pR_SpeedParam_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_SpeedParam_Inc, 9);
+            mCarBaseParam.pBaseNo2 = craftInfo.pGunCfg.pR_No2Param_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_No2Param_Inc, 9);
+            mCarBaseParam.pBaseAcc = craftInfo.pGunCfg.pR_AccParam_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_AccParam_Inc, 9);
+            mCarBaseParam.pBaseDrift_1 = craftInfo.pGunCfg.pR_DriftParam_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_DriftParam_Inc, 9);
+            mCarBaseParam.pBaseDrift_2 = craftInfo.pGunCfg.pR_DriftParam_2_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_DriftParam_2_Inc, 9);
         }
 
-        if (cracftData != null && cracftInfo != null)
+        if (craftData != null && craftInfo != null)
         {
-            mCarBaseParam.pBaseSpeed = cracftInfo.pGunCfg.pR_SpeedParam_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_SpeedParam_Inc, cracftData.pLv_GunParam_1 - 1);
-            mCarBaseParam.pBaseNo2 = cracftInfo.pGunCfg.pR_No2Param_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_No2Param_Inc, cracftData.pLv_GunParam_2 - 1);
-            mCarBaseParam.pBaseAcc = cracftInfo.pGunCfg.pR_AccParam_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_AccParam_Inc, cracftData.pLv_GunParam_3 - 1);
-            mCarBaseParam.pBaseDrift_1 = cracftInfo.pGunCfg.pR_DriftParam_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_DriftParam_Inc, cracftData.pLv_GunParam_4 - 1);
+            mCarBaseParam.pBaseSpeed = craftInfo.pGunCfg.pR_SpeedParam_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_SpeedParam_Inc, craftData.pLv_GunParam_1 - 1);
+            mCarBaseParam.pBaseNo2 = craftInfo.pGunCfg.pR_No2Param_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_No2Param_Inc, craftData.pLv_GunParam_2 - 1);
+            mCarBaseParam.pBaseAcc = craftInfo.pGunCfg.pR_AccParam_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_AccParam_Inc, craftData.pLv_GunParam_3 - 1);
+            mCarBaseParam.pBaseDrift_1 = craftInfo.pGunCfg.pR_DriftParam_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_DriftParam_Inc, craftData.pLv_GunParam_4 - 1);
             // Both drift values scale with the fourth level field.
-            mCarBaseParam.pBaseDrift_2 = cracftInfo.pGunCfg.pR_DriftParam_2_Init * (float)Math.Pow(1.0f + cracftInfo.pGunCfg.pR_DriftParam_2_Inc, cracftData.pLv_GunParam_4 - 1);
+            mCarBaseParam.pBaseDrift_2 = craftInfo.pGunCfg.pR_DriftParam_2_Init * (float)Math.Pow(1.0f + craftInfo.pGunCfg.pR_DriftParam_2_Inc, craftData.pLv_GunParam_4 - 1);
         }
     }
 
@@ -1548,7 +1548,7 @@ public class LogicGame : ISysMsgDlg {
     private void OnBlockOPCheckTask(object userData)
     {
         GameCheckDailyTask(false);
-        GameCheckAchievementask(false);
+        GameCheckAchievementTask(false);
 
         LogicAchievement.instance.CheckAndFinishAchievement(EAchievementType.StarCnt, PlayerArchiveMgr.instance.GetGotAllStarCnt(), false);
         LogicAchievement.instance.CheckAndFinishAchievement(EAchievementType.FinishMission, PlayerArchiveMgr.instance.GetNearestMissionId(), false);
@@ -1792,7 +1792,7 @@ public class LogicGame : ISysMsgDlg {
 
             #region 更新账户
             GameCheckDailyTask(false);
-            GameCheckAchievementask(false);
+            GameCheckAchievementTask(false);
             //更新账户
             PlayerArchiveMgr.instance.UpdateCoin((int)(mCoin + mBaseCoinCnt), false);
             PlayerArchiveMgr.instance.UpdateMonsterSoul((int)mScore, false);
@@ -1975,7 +1975,7 @@ public class LogicGame : ISysMsgDlg {
 
 
           
-            mUIPage.setmxtEndlessScore(LogicEndless.instance.pCurScore);
+            mUIPage.SetTxtEndlessScore(LogicEndless.instance.pCurScore);
         }
     }
 	
@@ -2055,7 +2055,7 @@ public class LogicGame : ISysMsgDlg {
         {
             aiCar.TriggerInvincible();
         }
-        else if (aiCar.pCurPropItem == EPropBoxItem.MaFendWo)
+        else if (aiCar.pCurPropItem == EPropBoxItem.MaFengWo)
         {
             // AI rivals aim at the host 10% of the time on missions 1–3 and 20% after.
             float aimProb = 10f;
@@ -3180,14 +3180,14 @@ public class LogicGame : ISysMsgDlg {
 		GameObject.Destroy(MiaozhunPrefab, counterTime);
 
 		AudioSystem.instance.pSound.PlayGameSound("Warn_BeAimed");
-        mUIPage.PlayHundunBtnTipAnim();
+        mUIPage.PlayHudunBtnTipAnim();
     }
 
     void OnBlockOPFinishToHitHost(object userData)
     {
         if (mPlayerHost != null && !mPlayerHost.mStopRace)
         {
-            mUIPage.StopHundunBtnTipAnim();
+            mUIPage.StopHudunBtnTipAnim();
             // Invincibility only skips the hit sound. TriggerLoseControl still runs.
             if (!mPlayerHost.mIsInvincible)
             {

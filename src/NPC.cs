@@ -284,7 +284,7 @@ public class NPC
   private Shader mCharacterOldShader;
 
   private ItemArchiveInfo craftData;
-  private ItemInfo cracftInfo;
+  private ItemInfo craftInfo;
   private ItemArchiveInfo characterData;
   private ItemInfo characterInfo;
   private ItemArchiveInfo petData;
@@ -317,24 +317,24 @@ public class NPC
     }
   }
 
-  private uint curCharcterModelNum;
-  public uint pCurCharcterModelNum
+  private uint curCharacterModelNum;
+  public uint pCurCharacterModelNum
   {
     get
     {
-      return curCharcterModelNum;
+      return curCharacterModelNum;
     }
 
     set
     {
-      curCharcterModelNum = value;
+      curCharacterModelNum = value;
     }
   }
 
   public void SetCharacter(uint randomCharacterNum)
   {
     string modelPath = string.Empty;
-    curCharcterModelNum = randomCharacterNum;
+    curCharacterModelNum = randomCharacterNum;
     if (randomCharacterNum == 0)
     {
       modelPath = "Charater/Boy002";
@@ -637,12 +637,12 @@ public class NPC
       AudioSystem.instance.pSound.PlayGameSound("hit");
     }
   }
-  private void ClearCollectionsList()
+  private void ClearCollisionsList()
   {
     mOtherCollisionList.Clear();
     mHulanCollisionNorList.Clear();
   }
-  public void CalcCollectionsList(float deltaTime)
+  public void CalcCollisionsList(float deltaTime)
   {
     if (mHulanCollisionNorList.Count > 0)
     {
@@ -807,7 +807,7 @@ public class NPC
       mJumpSpeed -= mGravitySpeed * deltaTime;
     }
     
-    CalcCollectionsList(deltaTime);
+    CalcCollisionsList(deltaTime);
 
     mNoCollideTime += deltaTime;
     if (pIsHost && mNoCollideTime > 5f)
@@ -2072,7 +2072,7 @@ public class NPC
     this.mHp = prev.mHp;
     this.mMaxHp = prev.mMaxHp;
     this.curPropItem = prev.curPropItem;
-    this.curCharcterModelNum = prev.curCharcterModelNum;
+    this.curCharacterModelNum = prev.curCharacterModelNum;
 
     firstMaxSpeed = prev.firstMaxSpeed;
   }
@@ -2533,10 +2533,10 @@ public class NPC
     {
       if (LogicGame.instance.pIfProbationGun)
       {
-        cracftInfo = ItemSystem.instance.GetItemInfo(PlayerArchiveMgr.instance.pPlayerArchiveInfo.pCurGunId);
-        if (cracftInfo != null)
+        craftInfo = ItemSystem.instance.GetItemInfo(PlayerArchiveMgr.instance.pPlayerArchiveInfo.pCurGunId);
+        if (craftInfo != null)
         {
-          LogicGame.instance.GetCarBaseParam(null, cracftInfo);
+          LogicGame.instance.GetCarBaseParam(null, craftInfo);
         }
       }
       else
@@ -2544,10 +2544,10 @@ public class NPC
         craftData = PlayerArchiveMgr.instance.GetItemArchiveInfo(PlayerArchiveMgr.instance.pPlayerArchiveInfo.pCurGunId);
         if (craftData != null)
         {
-          cracftInfo = ItemSystem.instance.GetItemInfo(PlayerArchiveMgr.instance.pPlayerArchiveInfo.pCurGunId);
-          if (cracftInfo != null)
+          craftInfo = ItemSystem.instance.GetItemInfo(PlayerArchiveMgr.instance.pPlayerArchiveInfo.pCurGunId);
+          if (craftInfo != null)
           {
-            LogicGame.instance.GetCarBaseParam(craftData, cracftInfo);
+            LogicGame.instance.GetCarBaseParam(craftData, craftInfo);
           }
         }
       }

@@ -706,7 +706,7 @@ public class UIPRaceMenu : UIPageCore {
             {
                 info = ItemSystem.instance.GetItemInfo(PlayerArchiveMgr.RACE_HUDUN_ITEM_ID);
             }
-            else if (LogicGame.instance.pPlayerHost.pCurPropItem == EPropBoxItem.MaFendWo)
+            else if (LogicGame.instance.pPlayerHost.pCurPropItem == EPropBoxItem.MaFengWo)
             {
                 info = ItemSystem.instance.GetItemInfo(PlayerArchiveMgr.RACE_MAFENGWO_ITEM_ID);
             }
@@ -867,7 +867,7 @@ public class UIPRaceMenu : UIPageCore {
         {
             spriteName = "DwzUI/Res/SkillIcon/itemIcon3";
         }
-        else if (LogicGame.instance.pPlayerHost.pCurPropItem == EPropBoxItem.MaFendWo)
+        else if (LogicGame.instance.pPlayerHost.pCurPropItem == EPropBoxItem.MaFengWo)
         {
             spriteName = "DwzUI/Res/SkillIcon/itemIcon2";
         }
@@ -1172,7 +1172,7 @@ public class UIPRaceMenu : UIPageCore {
                 if (PlayerArchiveMgr.instance.UpdateItem(PlayerArchiveMgr.RACE_HUDUN_ITEM_ID, -1))
                 {
                     // The shield hint animation is stopped only when a shield is actually used.
-                    StopHundunBtnTipAnim();
+                    StopHudunBtnTipAnim();
                     LogicGame.instance.TriggerInvincible();
                     mHudunCnt.pTextUInt = info.pCount;
                     LogicGame.instance.RunComboAction(EComboAction.UseHuDun);
@@ -1251,7 +1251,7 @@ public class UIPRaceMenu : UIPageCore {
                 LogicGame.instance.RunComboAction(EComboAction.UseHuDun);
                 propId = PlayerArchiveMgr.RACE_HUDUN_ITEM_ID;
             }
-            else if (LogicGame.instance.pPlayerHost.pCurPropItem == EPropBoxItem.MaFendWo)
+            else if (LogicGame.instance.pPlayerHost.pCurPropItem == EPropBoxItem.MaFengWo)
             {
                 LogicGame.instance.TriggerMafengwo();
                 mPropItem.Hide();
@@ -1313,12 +1313,12 @@ public class UIPRaceMenu : UIPageCore {
         }
     }
     
-    public void PlayHundunBtnTipAnim()
+    public void PlayHudunBtnTipAnim()
     {
         PlayTween.GetPlayTween(mBtnHudun.pRectTransform, "HudunBtnTip").Play(true);
     }
 
-    public void StopHundunBtnTipAnim()
+    public void StopHudunBtnTipAnim()
     {
         PlayTween pt = PlayTween.GetPlayTween(mBtnHudun.pRectTransform, "HudunBtnTip");
         if(pt != null && pt.IsPlaying())
@@ -1333,7 +1333,7 @@ public class UIPRaceMenu : UIPageCore {
     /// <summary>
     /// Counts up to the new score over 0.2 s. It is ignored before the race starts.
     /// </summary>
-    public void setmxtEndlessScore(uint totalScore)
+    public void SetTxtEndlessScore(uint totalScore)
     {
         if(LogicGame.instance.mStartRace && null != mTxtEndlessScore)
         {

@@ -6,7 +6,7 @@ namespace UGUI
     /// Handlers for events of a child object sent on to a parent (EventTriggerListener implements
     /// all of them), delivered through ExecuteEvents.Execute.
     /// </summary>
-    public interface IChildIPointerEnterHandler : IEventSystemHandler
+    public interface IChildPointerEnterHandler : IEventSystemHandler
     {
         void OnChildPointerEnter(ChildEventData eventData);
     }
