@@ -389,16 +389,16 @@ public class ConfigXmlBase {
 	/// Start point: the node after node, else the parent's first child, else the root. An empty
 	/// path returns that start point even when it is null.
 	/// </summary>
-	private CGXMLNode cg_FindNode(CGXMLNode paranNode, CGXMLNode node, string path)
+	private CGXMLNode cg_FindNode(CGXMLNode parentNode, CGXMLNode node, string path)
 	{		
 		if (node != null)
 		{
 			// Step past the given node first, so repeated calls never return the same node twice.
 			node = node.GetNextNode();
 		}
-		else if (paranNode != null)
+		else if (parentNode != null)
 		{
-			System.Collections.Generic.List<CGXMLNode> nodeList = paranNode.GetChildList();
+			System.Collections.Generic.List<CGXMLNode> nodeList = parentNode.GetChildList();
 			if (nodeList != null && nodeList.Count > 0)
 			{
 				node = nodeList[0];

@@ -48,7 +48,7 @@ public class XMLNode : Hashtable
                 if (obj is ArrayList)
                 {
                     // Lists must be stored as XMLNodeList. A plain ArrayList fails this cast.
-                    xmlNodeList = (XMLNodeList)(obj as ArrayList);
+                    xmlNodeList = (XMLNodeList)obj;
                     isarray = true;
                 }
                 else

@@ -100,7 +100,7 @@ public class MafengwoBehaviour : MonoBehaviour
         // Perpendicular distance, from the Pythagorean relation between the full vector and its
         // projection. On the line rounding can make the difference slightly negative, so it is
         // taken as at least 0.
-        float dist = (float)Mathf.Sqrt(Mathf.Max(0f, Mathf.Pow(Vector3.Magnitude(vec1), 2) - Mathf.Pow(Vector3.Magnitude(vecProj), 2))); // 点到垂点的距离的平方=|vec1|^2-|vecProj|^2
+        float dist = Mathf.Sqrt(Mathf.Max(0f, Mathf.Pow(Vector3.Magnitude(vec1), 2) - Mathf.Pow(Vector3.Magnitude(vecProj), 2))); // 点到垂点的距离的平方=|vec1|^2-|vecProj|^2
         return dist;
     }
 

@@ -60,7 +60,7 @@ public class UIPQuitTip : UIPageCore
         {
             // Play stays paused while the hide animation runs; the callback unpauses only after it
             // finishes.
-            AnimationHide(new UnityAction<UIComponent>(CallbackAnimationHideFinish));
+            AnimationHide(CallbackAnimationHideFinish);
         }
     }
 

@@ -44,7 +44,7 @@ namespace UGUI
 		/// <returns>The enumerator.</returns>
 		public IEnumerator<IGestureResult> GetEnumerator()
 		{
-			return (IEnumerator<IGestureResult>)mList.GetEnumerator();
+			return mList.GetEnumerator();
 		}
 		
 		public void BeginLock()

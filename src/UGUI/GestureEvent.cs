@@ -13,7 +13,7 @@ namespace UGUI
         public UnityEngine.EventSystems.PointerEventData mData;
         public int mTouchId;
 
-        public GestureEventData(EventSystem ES, int touchId = -9999)
+        public GestureEventData(EventSystem ES, int touchId = GestureData.DEFAULT_TOUCH_ID)
             : base(ES)
         {
             this.mTouchId = touchId;

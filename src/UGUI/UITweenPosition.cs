@@ -26,7 +26,7 @@ namespace UGUI
 		/// 结束位置
 		public Vector3 to;
 		/// 忽略轴
-		public EIgnore ignore = 0;
+		public EIgnore ignore = EIgnore.None;
 		/// 使用本地坐标空间
 		public bool localPositionSpace = false;
 
@@ -68,29 +68,29 @@ namespace UGUI
 				{
 					// Each ignored axis has its incoming component replaced by the current one
 					// before the write, so the tween never moves that axis.
-					if (ignore != 0)
+					if (ignore != EIgnore.None)
 					{
-						Vector3 vector = cachedTransform.localPosition;
+						Vector3 currentPos = cachedTransform.localPosition;
 						if ((ignore & EIgnore.X) != 0)
-							value.x = vector.x;
+							value.x = currentPos.x;
 						if ((ignore & EIgnore.Y) != 0)
-							value.y = vector.y;
+							value.y = currentPos.y;
 						if ((ignore & EIgnore.Z) != 0)
-							value.z = vector.z;
+							value.z = currentPos.z;
 					}
 					cachedTransform.localPosition = value;
 				}
 				else
 				{
-					if (ignore != 0)
+					if (ignore != EIgnore.None)
 					{
-						Vector3 vector = cachedTransform.anchoredPosition3D;
+						Vector3 currentPos = cachedTransform.anchoredPosition3D;
 						if ((ignore & EIgnore.X) != 0)
-							value.x = vector.x;
+							value.x = currentPos.x;
 						if ((ignore & EIgnore.Y) != 0)
-							value.y = vector.y;
+							value.y = currentPos.y;
 						if ((ignore & EIgnore.Z) != 0)
-							value.z = vector.z;
+							value.z = currentPos.z;
 					}
 					cachedTransform.anchoredPosition3D = value;
 				}

@@ -27,16 +27,16 @@ namespace UGUI
 		/// 忽略的轴
 		public EIgnore ignore;
 
-		Transform mRect;
+		Transform mTrans;
 
 		public Transform cachedTransform
 		{
 			get {
-				if (mRect == null)
+				if (mTrans == null)
 				{
-					mRect = GetComponent<Transform>();
+					mTrans = GetComponent<Transform>();
 				}
-				return mRect;
+				return mTrans;
 			}
 		}
 
@@ -50,13 +50,13 @@ namespace UGUI
 			// tween.
 			set
 			{
-				Vector3 vector = cachedTransform.localScale;
+				Vector3 currentScale = cachedTransform.localScale;
 				if ((ignore & EIgnore.X) != 0)
-					value.x = vector.x;
+					value.x = currentScale.x;
 				if ((ignore & EIgnore.Y) != 0)
-					value.y = vector.y;
+					value.y = currentScale.y;
 				if ((ignore & EIgnore.Z) != 0)
-					value.z = vector.z;
+					value.z = currentScale.z;
 				cachedTransform.localScale = value;
 			}
 		}

@@ -4,8 +4,9 @@ using System.Collections.Generic;
 namespace UI
 {
     /// <summary>
-    /// Timed callbacks of the page system. Begin also blocks the player's input on the pages
-    /// while it runs (pIsBlocking); BeginNoBlock does not. Ids start at 1, so 0 can mean "none".
+    /// Timed callbacks of the page system. Begin marks its timer as blocking the player's input
+    /// on the pages (mBlock, which nothing reads here); BeginNoBlock does not. Ids start at 1, so
+    /// 0 can mean "none".
     /// A timer that ends calls its callback with its userData; End drops it without a call.
     /// </summary>
     public class UIBlockOP

@@ -274,9 +274,9 @@ namespace UGUI.XM
 	//-----------------------------------------------------------------------
 	public class XMSImageType : XMStyleAttrBase
 	{
-		public XMSImageType(UnityEngine.UI.Image.Type defalutVal)
+		public XMSImageType(UnityEngine.UI.Image.Type defaultVal)
 		{
-			mValue = defalutVal;
+			mValue = defaultVal;
 		}
 		public XMSImageType(XMSImageType other) :
 			base(other)
@@ -308,9 +308,9 @@ namespace UGUI.XM
 			Right,
 		}
 		//============ 方法 ============
-		public XMSAlignH(EType defalutVal)
+		public XMSAlignH(EType defaultVal)
 		{
-			mValue = defalutVal;
+			mValue = defaultVal;
 		}
 		public XMSAlignH(XMSAlignH other) :
 			base(other)
@@ -342,9 +342,9 @@ namespace UGUI.XM
 			Bottom,
 		}
 		//============ 方法 ============
-		public XMSAlignV(EType defalutVal)
+		public XMSAlignV(EType defaultVal)
 		{
-			mValue = defalutVal;
+			mValue = defaultVal;
 		}
 		public XMSAlignV(XMSAlignV other)
 			: base(other)
