@@ -708,8 +708,7 @@ public class LogicGame : ISysMsgDlg {
             UIPMissionTip uipMissionTip = UIPageSystem.instance.CreateAndGetUIPage<UIPMissionTip>();
             if (null != uipMissionTip)
             {
-                Func<int> pHideFun = Show321GO;
-                uipMissionTip.pHideFun = pHideFun;
+                uipMissionTip.pHideFun = Show321GO;
                 uipMissionTip.AnimationShow();
             }
         }
@@ -729,10 +728,10 @@ public class LogicGame : ISysMsgDlg {
         if (PlayerArchiveMgr.instance.pPlayerArchiveInfo.pIsFirstInGame)
         {
             instance.PauseGame(true);
-            UIPFirstGameTeach uipMissionTip = UIPageSystem.instance.CreateAndGetUIPage<UIPFirstGameTeach>();
-            if (null != uipMissionTip)
+            UIPFirstGameTeach uipFirstGameTeach = UIPageSystem.instance.CreateAndGetUIPage<UIPFirstGameTeach>();
+            if (null != uipFirstGameTeach)
             {
-                uipMissionTip.AnimationShow();
+                uipFirstGameTeach.AnimationShow();
             }
         }
         else
@@ -1147,10 +1146,10 @@ public class LogicGame : ISysMsgDlg {
 
     private void OnBlockOPFinishPopGunProbation(object userData)
     {
-        UIPGunProbation uipPageFinish = UIPageSystem.instance.CreateAndGetUIPage<UIPGunProbation>();
-        if (uipPageFinish != null)
+        UIPGunProbation uipGunProbation = UIPageSystem.instance.CreateAndGetUIPage<UIPGunProbation>();
+        if (uipGunProbation != null)
         {
-            uipPageFinish.AnimationShow();
+            uipGunProbation.AnimationShow();
         }
     }
    
@@ -1229,14 +1228,14 @@ public class LogicGame : ISysMsgDlg {
                 if (currMAI.pStarCnt == 0)
                 {
                     mIfFirstPass = true;
-                    mBaseCoinCnt = (uint)(mCurMissionInfo.pMissionCfg.pFirstPassAwardCoin);
-                    mBaseCrystalCnt = (uint)(mCurMissionInfo.pMissionCfg.pFirstPassAwardCrystal);
-                    mBaseFragmentCnt = (uint)(mCurMissionInfo.pMissionCfg.pFirstPassAwardFragment);
+                    mBaseCoinCnt = mCurMissionInfo.pMissionCfg.pFirstPassAwardCoin;
+                    mBaseCrystalCnt = mCurMissionInfo.pMissionCfg.pFirstPassAwardCrystal;
+                    mBaseFragmentCnt = mCurMissionInfo.pMissionCfg.pFirstPassAwardFragment;
                 }
                 else
                 {
-                    mBaseCoinCnt = (uint)(mCurMissionInfo.pMissionCfg.pCommonAwardCoin);
-                    mBaseCrystalCnt = (uint)(mCurMissionInfo.pMissionCfg.pCommonAwardCrystal);
+                    mBaseCoinCnt = mCurMissionInfo.pMissionCfg.pCommonAwardCoin;
+                    mBaseCrystalCnt = mCurMissionInfo.pMissionCfg.pCommonAwardCrystal;
                 }
 
                 // Lower time is better. An equal time also counts as a new best.
@@ -1638,8 +1637,8 @@ public class LogicGame : ISysMsgDlg {
         if (currMAI != null)
         {
             #region 关卡奖励(关卡与无尽合并后，才添加改变)
-            mBaseCoinCnt = (uint)(mCurMissionInfo.pMissionCfg.pCommonAwardCoin);
-            mBaseCrystalCnt = (uint)(mCurMissionInfo.pMissionCfg.pCommonAwardCrystal);
+            mBaseCoinCnt = mCurMissionInfo.pMissionCfg.pCommonAwardCoin;
+            mBaseCrystalCnt = mCurMissionInfo.pMissionCfg.pCommonAwardCrystal;
             #endregion
 
             #region 无尽得分
@@ -1951,15 +1950,15 @@ public class LogicGame : ISysMsgDlg {
             uint tempScore = 0;
             if (LogicEndless.instance.pSelectedMapId == 1)
             {
-                tempScore = (uint)((float)score * 101.3f);
+                tempScore = (uint)(score * 101.3f);
             }
             else if (LogicEndless.instance.pSelectedMapId == 2)
             {
-                tempScore = (uint)((float)score * 131.3f);
+                tempScore = (uint)(score * 131.3f);
             }
             else if (LogicEndless.instance.pSelectedMapId == 3)
             {
-                tempScore = (uint)((float)score * 161.3f);
+                tempScore = (uint)(score * 161.3f);
             }
             LogicEndless.instance.pCurScore += tempScore;
 
@@ -2113,14 +2112,14 @@ public class LogicGame : ISysMsgDlg {
             return null;
         }
 
-        NPC boatSpawn;
+        NPC carSpawn;
         if(boat.pIsHost)
         {
-            boatSpawn = new Car();
+            carSpawn = new Car();
             // The host reference moves to the new object before the old one is destroyed, and the
             // pet is handed over. The old object's pet is cleared so destroying it leaves the pet
             // alone.
-            mPlayerHost = boatSpawn;
+            mPlayerHost = carSpawn;
             mPlayerHost.mMainGO.name = boat.mMainGO.name;
 
             //更新宠物， 把宠物从即将被删除的npc身上移到新的npc身上
@@ -2133,37 +2132,37 @@ public class LogicGame : ISysMsgDlg {
         }
         else
         {
-            boatSpawn = new AiCar(boat.pIsPingminChe, boat);
-            boatSpawn.mAiCPOffset = boat.mAiCPOffset;
+            carSpawn = new AiCar(boat.pIsPingminChe, boat);
+            carSpawn.mAiCPOffset = boat.mAiCPOffset;
         }
 
-        boatSpawn.mRigidbodyTransform.position = boat.mRigidbodyTransform.position;
-        boatSpawn.mRigidbodyTransform.forward = boat.mRigidbodyTransform.forward;
-        boatSpawn.mBodyTransform.rotation = Quaternion.LookRotation(boat.mBodyTransform.forward, boat.mBodyTransform.up);
+        carSpawn.mRigidbodyTransform.position = boat.mRigidbodyTransform.position;
+        carSpawn.mRigidbodyTransform.forward = boat.mRigidbodyTransform.forward;
+        carSpawn.mBodyTransform.rotation = Quaternion.LookRotation(boat.mBodyTransform.forward, boat.mBodyTransform.up);
 
-        boatSpawn.pCurCPId = boat.pCurCPId;
-        boatSpawn.pCurLap = boat.pCurLap;
-        boatSpawn.mMaxSpeed = boat.mMaxSpeed;
-        boatSpawn.mMoveSpeed = boat.mMoveSpeed;
-        boatSpawn.mMoveSpeed0 = boat.mMoveSpeed0;
-        boatSpawn.pSpeedUpDuration = boat.pSpeedUpDuration;
-        boatSpawn.mMoveDirection = boat.mMoveDirection;
-        boatSpawn.mCtrlEnable = boat.mCtrlEnable;
+        carSpawn.pCurCPId = boat.pCurCPId;
+        carSpawn.pCurLap = boat.pCurLap;
+        carSpawn.mMaxSpeed = boat.mMaxSpeed;
+        carSpawn.mMoveSpeed = boat.mMoveSpeed;
+        carSpawn.mMoveSpeed0 = boat.mMoveSpeed0;
+        carSpawn.pSpeedUpDuration = boat.pSpeedUpDuration;
+        carSpawn.mMoveDirection = boat.mMoveDirection;
+        carSpawn.mCtrlEnable = boat.mCtrlEnable;
 
 
-        boatSpawn.mHpShowTime = boat.mHpShowTime;
+        carSpawn.mHpShowTime = boat.mHpShowTime;
         
-        boatSpawn.SetCharacter(boat.mCharacterObj);
-        boatSpawn.InheritSkillStatus(boat);
-        boatSpawn.InitCapability();
+        carSpawn.SetCharacter(boat.mCharacterObj);
+        carSpawn.InheritSkillStatus(boat);
+        carSpawn.InitCapability();
 
-        boatSpawn.StartEngineNow();
+        carSpawn.StartEngineNow();
 
         // The camera is retargeted before the old racer is destroyed, so it never follows a
         // destroyed object.
         if (CameraMgr.instance.mFollowPlayer.IsEquals(boat))
         {
-            CameraMgr.instance.SetFollow(boatSpawn);
+            CameraMgr.instance.SetFollow(carSpawn);
         }
 
         boat.StopEngineNow();
@@ -2172,15 +2171,15 @@ public class LogicGame : ISysMsgDlg {
         boat.DoDestroy();
 
         // The cooldown stamp goes on the new object, since the old one is discarded.
-        boatSpawn.mLastChangeTi = nowTi;
-        mPlayersList.Add(boatSpawn);
+        carSpawn.mLastChangeTi = nowTi;
+        mPlayersList.Add(carSpawn);
 
-        if(boatSpawn.pIsHost)
+        if(carSpawn.pIsHost)
         {
             AudioSystem.instance.pSound.PlayGameSound("BianxingDone");
         }
 
-        return boatSpawn;
+        return carSpawn;
     }
 
     /// <summary>
@@ -2916,7 +2915,7 @@ public class LogicGame : ISysMsgDlg {
     /// an exact tie, the racer met first while walking backwards (the higher list index) is kept.
     /// Returns null when the list has no racers.
     /// </summary>
-    public NPC GetLastOne(out int rank)
+    public NPC GetLastOne(out int allCnt)
     {
         NPC lastOne = null;
         List<NPC> racers = new List<NPC>();
@@ -2927,7 +2926,7 @@ public class LogicGame : ISysMsgDlg {
                 racers.Add(mPlayersList[i]);
             }
         }
-        rank = racers.Count;
+        allCnt = racers.Count;
 
         for (int i = racers.Count - 1; i >= 0; --i)
         {
@@ -3029,8 +3028,8 @@ public class LogicGame : ISysMsgDlg {
         mIsLeafEffectActive = true;
         if (mLeafEffectTrans == null)
         {
-            GameObject tempWindPrefab = GameObject.Instantiate(Resources.Load("Effect/Zone/Leaf")) as GameObject;
-            mLeafEffectTrans = tempWindPrefab.transform;
+            GameObject tempLeafPrefab = GameObject.Instantiate(Resources.Load("Effect/Zone/Leaf")) as GameObject;
+            mLeafEffectTrans = tempLeafPrefab.transform;
         }
         else
         {

@@ -957,8 +957,8 @@ public class NPC
         Vector3 relateDir = Vector3.Cross(cp.GetDirection(), mRigidbodyTransform.position - cp.GetPoint());
         if (mAxisH * (mRigidbodyTransform.position.y - (cp.GetPoint() + relateDir).y) > 0)
         {
-          float yyy = 2 * Mathf.Clamp(mRigidbodyTransform.position.y - (cp.GetPoint() + relateDir).y, -30, 30);
-          mFixMoveDelta = Vector3.Lerp(mFixMoveDelta, cp.GetRightDir() * yyy * deltaTime, deltaTime);
+          float sidePush = 2 * Mathf.Clamp(mRigidbodyTransform.position.y - (cp.GetPoint() + relateDir).y, -30, 30);
+          mFixMoveDelta = Vector3.Lerp(mFixMoveDelta, cp.GetRightDir() * sidePush * deltaTime, deltaTime);
         }
         else
         {
@@ -1989,11 +1989,11 @@ public class NPC
     mBXEffect.SetActive(true);
     mBXEffect.transform.GetComponentInChildren<ParticleSystem>().Play(true);
 
-    var dir = mBodyTransform.position + mMoveDirection;
-    dir.y = mBodyTransform.position.y + 1f;
+    var rayStart = mBodyTransform.position + mMoveDirection;
+    rayStart.y = mBodyTransform.position.y + 1f;
     RaycastHit hitInfo;
     // If there is ground just ahead, the racer gets a small hop of 8 when changing form.
-    if (Physics.Raycast(dir, Vector3.down, out hitInfo, 10f, 1024))
+    if (Physics.Raycast(rayStart, Vector3.down, out hitInfo, 10f, 1024))
     {
       mJumpSpeed = 8f;
     }
@@ -2596,28 +2596,28 @@ public class NPC
       {
         // Skill bonus is init × (1 + inc)^(level − 1), and only counts from level 1 up. For
         // example, init 2, inc 0.1, level 3 gives 2 × 1.21 = 2.42.
-        LogicGame.instance.pTechno_Speed = (float)(itSpeed.pSkillCfg.pParam_init * System.Math.Pow((double)(1.0f + itSpeed.pSkillCfg.pParam_inc), (double)(sk_Speed.pLvl - 1u)));
+        LogicGame.instance.pTechno_Speed = (float)(itSpeed.pSkillCfg.pParam_init * System.Math.Pow(1.0f + itSpeed.pSkillCfg.pParam_inc, sk_Speed.pLvl - 1u));
       }
       LogicGame.instance.pTechno_No2 = 0f;
       var itNo2 = ItemSystem.instance.pSkillCfgMgr.GetData(11002);
       var sk_No2 = PlayerArchiveMgr.instance.GetSkillArchive(11002);
       if (null != sk_No2 && sk_No2.pLvl >= 1u)
       {
-        LogicGame.instance.pTechno_No2 = (float)(itNo2.pSkillCfg.pParam_init * System.Math.Pow((double)(1.0f + itNo2.pSkillCfg.pParam_inc), (double)(sk_No2.pLvl - 1u)));
+        LogicGame.instance.pTechno_No2 = (float)(itNo2.pSkillCfg.pParam_init * System.Math.Pow(1.0f + itNo2.pSkillCfg.pParam_inc, sk_No2.pLvl - 1u));
       }
       LogicGame.instance.pTechno_Acc = 0f;
       var itAcc = ItemSystem.instance.pSkillCfgMgr.GetData(11003);
       var sk_Acc = PlayerArchiveMgr.instance.GetSkillArchive(11003);
       if (null != sk_Acc && sk_Acc.pLvl >= 1u)
       {
-        LogicGame.instance.pTechno_Acc = (float)(itAcc.pSkillCfg.pParam_init * System.Math.Pow((double)(1.0f + itAcc.pSkillCfg.pParam_inc), (double)(sk_Acc.pLvl - 1u)));
+        LogicGame.instance.pTechno_Acc = (float)(itAcc.pSkillCfg.pParam_init * System.Math.Pow(1.0f + itAcc.pSkillCfg.pParam_inc, sk_Acc.pLvl - 1u));
       }
       LogicGame.instance.pTechno_Drift = 0f;
       var itDrift = ItemSystem.instance.pSkillCfgMgr.GetData(11004);
       var sk_Drift = PlayerArchiveMgr.instance.GetSkillArchive(11004);
       if (null != sk_Drift && sk_Drift.pLvl >= 1u)
       {
-        LogicGame.instance.pTechno_Drift = (float)(itDrift.pSkillCfg.pParam_init * System.Math.Pow((double)(1.0f + itDrift.pSkillCfg.pParam_inc), (double)(sk_Drift.pLvl - 1u)));
+        LogicGame.instance.pTechno_Drift = (float)(itDrift.pSkillCfg.pParam_init * System.Math.Pow(1.0f + itDrift.pSkillCfg.pParam_inc, sk_Drift.pLvl - 1u));
       }
 
       // Skill values are percents of the base stat. For example, base speed 68 with a 2.42 skill
@@ -2633,21 +2633,21 @@ public class NPC
       var sk_CarSpeed = PlayerArchiveMgr.instance.GetSkillArchive(11005);
       if (null != sk_CarSpeed && sk_CarSpeed.pLvl >= 1u)
       {
-        LogicGame.instance.pTechno_CarSpeed = (float)(itCarSpeed.pSkillCfg.pParam_init * System.Math.Pow((double)(1.0f + itCarSpeed.pSkillCfg.pParam_inc), (double)(sk_CarSpeed.pLvl - 1u)));
+        LogicGame.instance.pTechno_CarSpeed = (float)(itCarSpeed.pSkillCfg.pParam_init * System.Math.Pow(1.0f + itCarSpeed.pSkillCfg.pParam_inc, sk_CarSpeed.pLvl - 1u));
       }
       LogicGame.instance.pTechno_BoatSpeed = 0f;
       var itBoatSpeed = ItemSystem.instance.pSkillCfgMgr.GetData(11006);
       var sk_BoatSpeed = PlayerArchiveMgr.instance.GetSkillArchive(11006);
       if (null != sk_BoatSpeed && sk_BoatSpeed.pLvl >= 1u)
       {
-        LogicGame.instance.pTechno_BoatSpeed = (float)(itBoatSpeed.pSkillCfg.pParam_init * System.Math.Pow((double)(1.0f + itBoatSpeed.pSkillCfg.pParam_inc), (double)(sk_BoatSpeed.pLvl - 1u)));
+        LogicGame.instance.pTechno_BoatSpeed = (float)(itBoatSpeed.pSkillCfg.pParam_init * System.Math.Pow(1.0f + itBoatSpeed.pSkillCfg.pParam_inc, sk_BoatSpeed.pLvl - 1u));
       }
       LogicGame.instance.pTechno_CraftSpeed = 0f;
       var itCraftSpeed = ItemSystem.instance.pSkillCfgMgr.GetData(11007);
       var sk_CraftSpeed = PlayerArchiveMgr.instance.GetSkillArchive(11007);
       if (null != sk_CraftSpeed && sk_CraftSpeed.pLvl >= 1u)
       {
-        LogicGame.instance.pTechno_CraftSpeed = (float)(itCraftSpeed.pSkillCfg.pParam_init * System.Math.Pow((double)(1.0f + itCraftSpeed.pSkillCfg.pParam_inc), (double)(sk_CraftSpeed.pLvl - 1u)));
+        LogicGame.instance.pTechno_CraftSpeed = (float)(itCraftSpeed.pSkillCfg.pParam_init * System.Math.Pow(1.0f + itCraftSpeed.pSkillCfg.pParam_inc, sk_CraftSpeed.pLvl - 1u));
       }
 
       // The per-form speed skill is chosen by the form at the time this runs, so it must run again
@@ -2683,11 +2683,11 @@ public class NPC
         // The next rescale comes after 2.5–4.5 s. The constructor's first wait is 1.5–4.5 s.
         changeMaxSpeedTi = 3f + UnityEngine.Random.Range(-0.5f, 1.5f);
 
-        int nMeBetterDPSCount = 0, nHisBetterDPSCount = 0; int nCallFuncError = 0;
+        int nMeBetterDPSCount = 0, nHisBetterDPSCount = 0; int allCnt = 0;
         // The rank counts of the host and of this AI are compared. A larger count for the host
         // means this AI is ahead, going by the comment below.
-        LogicGame.instance.CalculateRanking(out nMeBetterDPSCount, out nCallFuncError, LogicGame.instance.pPlayerHost);
-        LogicGame.instance.CalculateRanking(out nHisBetterDPSCount, out nCallFuncError, this);
+        LogicGame.instance.CalculateRanking(out nMeBetterDPSCount, out allCnt, LogicGame.instance.pPlayerHost);
+        LogicGame.instance.CalculateRanking(out nHisBetterDPSCount, out allCnt, this);
         var myGunDPS = PlayerArchiveMgr.instance.GetGunDps(PlayerArchiveMgr.instance.pPlayerArchiveInfo.pCurGunId);
         // 根据模式需求统一优化一下AI速度
         float incCfg = 1f;
@@ -2749,9 +2749,7 @@ public class NPC
           }
           else if (myGunDPS >= LogicGame.instance.pCurMissionInfo.pMissionCfg.pBetterDPS)
           {
-            int difDps = (int)(myGunDPS - LogicGame.instance.pCurMissionInfo.pMissionCfg.pBetterDPS);
-            float myBetterValue = 0f;
-            myBetterValue = 1.1f;
+            float myBetterValue = 1.1f;
             if (LogicGame.instance.pCurMissionInfo.pItemId % 10 == 0)
             {
               mMaxSpeed = firstMaxSpeed * (myBetterValue + UnityEngine.Random.Range(0f, 0.1f)) * incCfg;

@@ -1338,10 +1338,10 @@ public class UIPRaceMenu : UIPageCore {
         if(LogicGame.instance.mStartRace && null != mTxtEndlessScore)
         {
            
-            UITweenNumberCounter mNumber = UITweenNumberCounter.Begin(mTxtEndlessScore.pGameObject, 0.2f, totalScore);
-            if(null!= mNumber)
+            UITweenNumberCounter numberCounter = UITweenNumberCounter.Begin(mTxtEndlessScore.pGameObject, 0.2f, totalScore);
+            if(null!= numberCounter)
             {
-                mNumber.PlayForward();
+                numberCounter.PlayForward();
             }
         }
     }
