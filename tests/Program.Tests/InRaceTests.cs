@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static GameHarness;
 
-// Issue 4: the jobs of a running race, played through the HUD and the pages.
+// The jobs of a running race, played through the HUD and the pages.
 public class InRaceTests
 {
     private static void StartRace(uint missionId)

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The UI kit's own jobs (issue 6): gestures, XM styles and child events, called as a game would.
+/// The UI kit's own jobs: gestures, XM styles and child events, called as a game would.
 /// </summary>
 public class UIKitTests
 {
